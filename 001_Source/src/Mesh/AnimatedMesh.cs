@@ -1,0 +1,6 @@
+namespace SynoRel
+{
+    class AnimatedMesh
+    {
+    }
+}

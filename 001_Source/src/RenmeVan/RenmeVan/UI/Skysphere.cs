@@ -1,0 +1,10 @@
+namespace SynoRel
+{
+    class SkySphere
+    {
+        public SkySphere()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace SynoRel
+{
+    public class Vehicle
+    {
+        public Vehicle()
+        {
+        }
+    }
+
+}

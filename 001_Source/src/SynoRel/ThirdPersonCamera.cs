@@ -1,0 +1,13 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+
+
+namespace SynoRel
+{
+    class ThirdPersonCamera
+    {
+        public ThirdPersonCamera()
+        {
+        }
+    }
+}

@@ -1,0 +1,324 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Storage;
+using System.IO;
+
+
+namespace SynoRel
+{
+    public class cTerrain
+    {
+        private VertexBuffer vb;
+        private IndexBuffer ib;
+
+        private Int32 WIDTH;
+        private Int32 HEIGHT;
+
+        private Int32[,] heightData;
+
+        private VertexMultitextured[] vertices;
+        private GraphicsDevice device;
+
+        private Int32 MaximumHeight;
+        private Int32 MinimumHeight = 255;
+
+        private Vector3 vPosition;
+        private Vector3 vScale;
+        private Vector3 vRotation;
+        private Int32 iGridSpacing = 1;
+     
+        private Texture2D tBaseTexture;
+
+        private Texture2D tLowTexture;
+        private Texture2D tMidLowTexture;
+        private Texture2D tMidHighTexture;
+        private Texture2D tHighTexture;
+   
+        public cTerrain()
+        {
+            vPosition = Vector3.Zero;
+            vScale = Vector3.One;
+            vRotation = Vector3.Zero;
+
+            tBaseTexture = null;
+        }
+
+        ~cTerrain()
+        {
+          
+        }
+
+        public void loadHeightmapFromRaw(Int32 sizex,Int32 sizey, String filename, GraphicsDevice device, Int32 gridspacing)
+        {
+            this.device = device;
+
+            this.WIDTH = sizex;
+            this.HEIGHT = sizey;
+
+            this.heightData = new Int32[WIDTH, HEIGHT]; 
+
+
+           FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read);
+           BinaryReader reader = new BinaryReader(stream);
+
+           for (var y = 0; y < HEIGHT; y++)
+           {
+              for (var x = 0; x < WIDTH; x++)
+              { 
+
+                   Int32 height = reader.ReadByte()/50;
+                   heightData[x, (HEIGHT-1)-y] = height;
+
+                   if (height < MinimumHeight) MinimumHeight = height;
+                   if (height > MaximumHeight) MaximumHeight = height;
+
+                    
+                   
+                }
+            }
+
+            reader.Close();
+            this.iGridSpacing = gridspacing;
+
+     
+            updateVertices();
+            updateIndices();
+        }
+
+        public void loadHeightmapFromBitmap(String filename, GraphicsDevice device, Int32 gridspacing)
+        {
+            this.device = device;
+
+            Int32 size;
+
+            FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read);
+            BinaryReader Reader = new BinaryReader(stream);
+
+            Reader.BaseStream.Seek(10, SeekOrigin.Current);
+            size = (Int32)Reader.ReadUInt32();
+            Reader.BaseStream.Seek(4, SeekOrigin.Current);
+            WIDTH = (Int32)Reader.ReadUInt32();
+            HEIGHT = (Int32)Reader.ReadUInt32();
+            Reader.BaseStream.Seek(size - 26, SeekOrigin.Current);
+
+            this.heightData = new Int32[WIDTH, HEIGHT];
+
+            for (var y = 0; y < HEIGHT; y++)
+            {
+                for (var x = 0; x < WIDTH; x++)
+                {
+                    Int32 height = Reader.ReadByte();
+                    height += Reader.ReadByte();
+                    height += Reader.ReadByte();
+                    height /= 8;
+
+                    heightData[WIDTH-1-x, HEIGHT-1-y] = height;
+
+                    if (height < MinimumHeight) MinimumHeight = height;
+                    if (height > MaximumHeight) MaximumHeight = height;
+                }
+            }
+            Reader.Close();
+            this.iGridSpacing = gridspacing;
+
+            updateVertices();
+            updateIndices();
+        }
+
+        public void setTexture(Texture2D texture)
+        {
+            this.tBaseTexture = texture; 
+        }
+      
+        public void setMultiTextures(Texture2D low, Texture2D midlow, Texture2D midhigh, Texture2D high)
+        {
+            tLowTexture = low;
+            tMidLowTexture = midlow;
+            tMidHighTexture = midhigh;
+            tHighTexture = high;
+        }
+
+        public Texture2D[] getMultiTextures() 
+        {
+           Texture2D[] tTextures = new Texture2D[4];
+
+            return tTextures;
+        }
+
+        public Texture2D getTexture()
+        {
+            return tBaseTexture;
+        } 
+
+        public void updateVertices()
+        {
+           this.vertices = new VertexMultitextured[WIDTH * HEIGHT]; 
+
+            for (var x = 0; x < WIDTH; x++)
+            {
+                for (var y = 0; y < HEIGHT; y++)
+                {
+                    vertices[x + (y * WIDTH)].Position = new Vector3(x * iGridSpacing, heightData[x, y], y * iGridSpacing);
+                    vertices[x + (y * WIDTH)].Normal = new Vector3(0, 1, 0);
+                    vertices[x + (y * WIDTH)].TextureCoordinate.X = (float)x / 30.0f;
+                    vertices[x + (y * WIDTH)].TextureCoordinate.Y = (float)y / 30.0f;
+                    vertices[x + (y * WIDTH)].TexWeights.X = (float)MathHelper.Clamp(1.0f - Math.Abs(heightData[x, y]) / 24.0f, 0, 1);
+                    vertices[x + (y * WIDTH)].TexWeights.Y = (float)MathHelper.Clamp(1.0f - Math.Abs(heightData[x, y] - MaximumHeight * 0.4f) / 10.0f, 0, 1);
+                    vertices[x + (y * WIDTH)].TexWeights.Z = (float)MathHelper.Clamp(1.0f - Math.Abs(heightData[x, y] - MaximumHeight * 0.6f) / 18.0f, 0, 1);
+                    vertices[x + (y * WIDTH)].TexWeights.W = (float)MathHelper.Clamp(1.0f - Math.Abs(heightData[x, y] - MaximumHeight * 0.8f) / 14.0f, 0, 1);
+       
+                    // Normalize the values so they sum to 1
+                    float total = vertices[x + (y * WIDTH)].TexWeights.X;
+                    total += vertices[x + (y * WIDTH)].TexWeights.Y;
+                    total += vertices[x + (y * WIDTH)].TexWeights.Z;
+                    total += vertices[x + (y * WIDTH)].TexWeights.W;
+      
+                    vertices[x + (y * WIDTH)].TexWeights.X /= total;
+                    vertices[x + (y * WIDTH)].TexWeights.Y /= total;
+                    vertices[x + (y * WIDTH)].TexWeights.Z /= total;
+                    vertices[x + (y * WIDTH)].TexWeights.W /= total;
+                }
+            }
+        }
+
+        public void updateIndices()
+        {
+            // Create a triangle index for the heightmap terrain.
+            Int32[] triangles = new Int32[(WIDTH - 1) * (HEIGHT - 1) * 6];
+            for (var x = 0; x < WIDTH - 1; x++) 
+            {
+                for (var y = 0; y < HEIGHT - 1; y++)
+                {
+                    triangles[(x + y * (WIDTH - 1)) * 6 + 1] = (x + 1) + (y + 1) * WIDTH;
+                    triangles[(x + y * (WIDTH - 1)) * 6 + 0] = (x + 1) + y * WIDTH;
+                    triangles[(x + y * (WIDTH - 1)) * 6 + 2] = x + y * WIDTH;
+           
+                    triangles[(x + y * (WIDTH - 1)) * 6 + 4] = (x + 1) + (y + 1) * WIDTH;
+                    triangles[(x + y * (WIDTH - 1)) * 6 + 3] = x + y * WIDTH;
+                    triangles[(x + y * (WIDTH - 1)) * 6 + 5] = x + (y + 1) * WIDTH;
+                }
+            }
+
+            // Calculate the normals
+            for (var i = 0; i < triangles.Length / 3; i++) 
+            {
+                Vector3 d1 = vertices[triangles[i*3+1]].Position - vertices[triangles[i*3]].Position;
+                Vector3 d2 = vertices[triangles[i*3]].Position - vertices[triangles[i*3+2]].Position;
+
+                Vector3 normal = Vector3.Cross(d1, d2);
+                normal.Normalize();
+            
+                vertices[triangles[i*3+0]].Normal += normal;
+                vertices[triangles[i*3+1]].Normal += normal;
+                vertices[triangles[i*3+2]].Normal += normal;
+            }
+       
+            for (var i = 0; i < vertices.Length; i++) 
+            {
+                vertices[i].Normal.Normalize();
+            }
+
+            vb = new VertexBuffer(device, VertexMultitextured.SizeInBytes * WIDTH * HEIGHT, BufferUsage.WriteOnly);
+            vb.SetData<VertexMultitextured>(vertices);
+
+            ib = new IndexBuffer(device, typeof(Int32), (WIDTH - 1) * (HEIGHT - 1) * 6, BufferUsage.WriteOnly);
+            ib.SetData<Int32>(triangles);
+        }
+
+        public void setScale(Vector3 scale)
+        {
+            vScale = scale;
+        }
+    
+        public void setPosition(Vector3 pos)
+        {
+            vPosition = pos;
+        }
+
+
+        public void setRotation(Vector3 rot)
+        {
+            vRotation = rot;
+        }
+
+        public Matrix getWorld()
+        {
+            Matrix matWorld = Matrix.CreateScale(vScale) * Matrix.CreateFromYawPitchRoll(vRotation.Y, vRotation.X, vRotation.Z) * Matrix.CreateTranslation(vPosition);
+            
+            return matWorld;
+        }
+
+        public void render(BasicEffect effect)
+        {
+            
+            effect.Begin();
+
+            foreach (EffectPass pass in effect.CurrentTechnique.Passes)
+            {
+                pass.Begin();
+                effect.World = this.getWorld();
+                
+                if (getTexture() != null)
+                {
+                         effect.Texture = getTexture();
+                         effect.TextureEnabled = true;
+                }
+                
+                device.Vertices[0].SetSource(vb, 0, VertexMultitextured.SizeInBytes);
+                device.Indices = ib;
+                device.VertexDeclaration = new VertexDeclaration(device, VertexMultitextured.VertexElements);
+                device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, WIDTH * HEIGHT, 0, (WIDTH - 1) * (HEIGHT - 1) * 2);
+
+                pass.End();
+            }
+            effect.End();
+        }
+
+
+        public void renderMultiTextured(Effect multiTexture, BaseCamera cam)
+        {
+            multiTexture.CurrentTechnique = multiTexture.Techniques["MultiTextured"];
+            multiTexture.Parameters["xSandTexture"].SetValue(tLowTexture);
+            multiTexture.Parameters["xGrassTexture"].SetValue(tMidLowTexture);
+            multiTexture.Parameters["xRockTexture"].SetValue(tMidHighTexture);
+            multiTexture.Parameters["xSnowTexture"].SetValue(tHighTexture);
+            multiTexture.Parameters["xWorld"].SetValue(getWorld());
+            multiTexture.Parameters["xView"].SetValue(cam.getView());
+            multiTexture.Parameters["xProjection"].SetValue(cam.getProjection());
+            multiTexture.Parameters["xEnableLighting"].SetValue(true);
+            multiTexture.Parameters["xLightDirection"].SetValue(new Vector3(-0.5f, -0.5f, -1));
+            multiTexture.Parameters["xAmbient"].SetValue(0.2f); 
+         
+            
+            multiTexture.Begin();
+            foreach (EffectPass pass in multiTexture.CurrentTechnique.Passes)
+            {
+            
+                pass.Begin();
+                device.Vertices[0].SetSource(vb, 0, VertexMultitextured.SizeInBytes);
+                device.Indices = ib;
+                device.VertexDeclaration = new VertexDeclaration(device, VertexMultitextured.VertexElements);
+                device.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, WIDTH * HEIGHT, 0, (WIDTH - 1) * (HEIGHT - 1) * 2);
+
+
+                pass.End();
+            }
+            multiTexture.End();
+        }
+
+
+        public float getHeight(float x, float y)
+        {
+            return 0.0f;
+        }
+
+        public Vector3 pick(Ray collisionRay)
+        {
+            return Vector3.Zero;
+        }
+
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using SynoRel;
+
+namespace Drizzle_Xbox_360
+{
+    public class FireworkParticleSystem : ParticleSystem2D
+    {
+        public FireworkParticleSystem(int particleLimit) : base(particleLimit) { }
+
+        protected override void InitializeConstants()
+        {
+            textureFilename = "particle-firework1";
+            minAcceleration = 1.5f;
+            maxAcceleration = 2.25f;
+            minInitialSpeed = -150f;
+            maxInitialSpeed = 150f;
+            minLifetime = 1f;
+            maxLifetime = 1f;
+            minNumParticles = 15;
+            maxNumParticles = 20;
+            minRotationSpeed = 0.15f;
+            maxRotationSpeed = 0.45f;
+            minScale = 0.1f;
+            maxScale = 0.6f;
+            ExternalForce = new Vector2(0f, 20f);
+            spriteBlendMode = SpriteBlendMode.AlphaBlend;
+            LoadContent();
+        }
+
+        protected override Vector2 PickRandomDirection()
+        {
+            float a = SynoRel.Rand.NextFloat(MathHelper.ToRadians(0f), MathHelper.ToRadians(360f));
+            Vector2 b = Vector2.Zero;
+            b.X = (float)Math.Cos((double)a);
+            b.Y = -((float)Math.Sin((double)a));
+            return b;
+        }
+    }
+}
