@@ -53,8 +53,8 @@ namespace SynoRel
         /// Initialise an animated sprite
         /// </summary>
         /// <param name="image">The spritesheet</param>
-        /// <param name="framex">The number of frames along the spritesheet width</param>
-        /// <param name="framey">The number of frames along the spritesheet height</param>
+        /// <param name="framex">The width of one frame of the spritesheet</param>
+        /// <param name="framey">The height of one frame of the spritesheet</param>
         /// <param name="loop">True if the animation loops</param>
         /// <param name="delay">The amount of time between frame changes</param>
         public void initialise(Texture2D image, int framex, int framey, bool loop = false, float delay = 0.08f)
@@ -68,6 +68,12 @@ namespace SynoRel
             fUpdateTime = delay;
 
             addAnimation("default", 0, iFrameCount - 1, delay, loop, false);
+
+            ExTexture sheet = new ExTexture();
+            sheet.initialise(image, true, false, framex, framey, true);
+            colourData = sheet.colourData;
+            frameBounds = sheet.frameBounds;
+            frameAlphas = sheet.frameAlphas;
         }
 
         /// <summary>
@@ -408,9 +414,9 @@ namespace SynoRel
         public void render(SpriteBatch batch)
         {
             batch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
-            Rectangle destination = new Rectangle((int)vPosition.X, (int)vPosition.Y, iFrameSizeX, iFrameSizeY);
+            Rectangle destination = new Rectangle((int)vPosition.X, (int)vPosition.Y, (int)(iFrameSizeX * vScale.X), (int)(iFrameSizeY * vScale.Y));
             Rectangle source = new Rectangle(iFrameSizeX * getFrameColumn(), iFrameSizeY * getFrameRow(), iFrameSizeX, iFrameSizeY);
-            batch.Draw(tSource, destination, source, cTint, 0.0f, vPivot,
+            batch.Draw(tSource, destination, source, cTint, fRotation, vPivot,
                 effect, 0.0f);
             batch.End();
         }

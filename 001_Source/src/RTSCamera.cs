@@ -89,7 +89,7 @@ namespace SynoRel
             //makes the distance default to what it was originaly set to if set to 0 on load
             //this allows us to create all cameras with default fDistance zero then call update to get it to the correct location.
             if (fDistance <= 0)
-                fDistance = (float)System.Math.Sqrt(vPosition.X * vPosition.X + vPosition.Y * vPosition.Y + vPosition.Z * vPosition.Z);
+                fDistance = Vector3.Distance(vPosition, vLookAt);
 
             //calculate position for RTSCamera
             vPosition.X = vLookAt.X + fDistance * (float)System.Math.Sin(MathHelper.ToRadians(fPitch)) * (float)System.Math.Cos(MathHelper.ToRadians(fHeading));

@@ -22,8 +22,8 @@ namespace SynoRel
             sBackground.initialise(textbg);
             sPortrait = new Sprite();
             sPortrait.initialise(portrait);
-            vTPosition = textpos;
             setTextBGPosition(pos);
+            vTPosition = textpos;
         }
 
         public static void setTextBackground(Texture2D bg)

@@ -180,6 +180,13 @@ namespace Drizzle.Tests
             rts.update();
             Assert.Equal(270, rts.getHeading());
             Assert.Equal(-10, rts.getPosition().Z, 4);
+            // with no distance set, the camera keeps the one it starts at from its target
+            RTSCamera near = new RTSCamera();
+            near.initialise(64, 64, 45, 1, 100);
+            near.setLookAt(10, 0, 0);
+            near.setPosition(10, 0, 5);
+            near.update();
+            Assert.Equal(5, Vector3.Distance(near.getPosition(), near.getLookAt()), 3);
 
             // the look-at point is pulled within the chase distance, then moves on by the speed
             ChaseCamera chase = new ChaseCamera();
@@ -192,6 +199,13 @@ namespace Drizzle.Tests
             chase.update();
             Assert.Equal(91, chase.getLookAt().X, 3);
             Assert.Equal(96, chase.getPosition().X, 3);
+            ChaseCamera follow = new ChaseCamera();
+            follow.initialise(64, 64, 45, 1, 100);
+            follow.setLookAt(10, 0, 0);
+            follow.setDestination(new Vector3(10, 0, 0));
+            follow.setPosition(10, 0, 5);
+            follow.update();
+            Assert.Equal(5, Vector3.Distance(follow.getPosition(), follow.getLookAt()), 3);
 
             FlytoCamera fly = new FlytoCamera();
             fly.initialise(64, 64, 45, 1, 100);
@@ -231,6 +245,60 @@ namespace Drizzle.Tests
                 Assert.Equal(Color.White, pixels[32 + 40 * 64]);
                 Assert.Equal(Color.Black, pixels[2 + 40 * 64]);
                 Assert.Contains(Color.Red, new[] { pixels[4 + 31 * 64], pixels[4 + 32 * 64], pixels[4 + 33 * 64] });
+
+                // each render frees the buffers of the one before
+                draw(() =>
+                {
+                    quad.render(device, cam, new BasicEffect(device));
+                    IndexBuffer indices = device.Indices;
+                    quad.render(device);
+                    Assert.True(indices.IsDisposed);
+                    indices = device.Indices;
+                    quad.render(device, cam, new BasicEffect(device));
+                    Assert.True(indices.IsDisposed);
+                });
+            });
+        }
+
+        [Fact]
+        public void MeshPlacesAttachmentsOnItsBonesAndDrawsWithTheCallersEffect()
+        {
+            GameHost.Run(() =>
+            {
+                GameHelper.setDevice(device);
+                // a root bone one along x, an arm two up from it, and a triangle over the whole view in the model's own red
+                ModelBone root = new ModelBone { Name = "root", Index = 0, Transform = Matrix.CreateTranslation(1, 0, 0) };
+                ModelBone arm = new ModelBone { Name = "arm", Index = 1, Transform = Matrix.CreateTranslation(0, 2, 0), Parent = root };
+                VertexBuffer vertices = new VertexBuffer(device, VertexPositionColor.VertexDeclaration, 3, BufferUsage.None);
+                vertices.SetData(new[] { new VertexPositionColor(new Vector3(-1, -1, 0), Color.White), new VertexPositionColor(new Vector3(-1, 3, 0), Color.White), new VertexPositionColor(new Vector3(3, -1, 0), Color.White) });
+                IndexBuffer indices = new IndexBuffer(device, IndexElementSize.SixteenBits, 3, BufferUsage.None);
+                indices.SetData(new short[] { 0, 1, 2 });
+                ModelMeshPart part = new ModelMeshPart { VertexBuffer = vertices, IndexBuffer = indices, NumVertices = 3, PrimitiveCount = 1 };
+                ModelMesh triangle = new ModelMesh(device, new List<ModelMeshPart> { part }) { ParentBone = root };
+                part.Effect = new BasicEffect(device) { DiffuseColor = Color.Red.ToVector3() };
+                Model model = new Model(device, new List<ModelBone> { root, arm }, new List<ModelMesh> { triangle });
+
+                Mesh body = new Mesh(), hat = new Mesh();
+                body.setModel(model);
+                body.attachMeshToBone("arm", hat);
+                Assert.Equal(new Vector3(1, 2, 0), hat.getWorld().Translation);
+
+                // a moved and tipped arm: the attachment and the bone matrix follow the bone as it is drawn
+                body.moveMeshPart("arm", new Vector3(0, 0, 3));
+                body.rotateMeshPart("arm", new Vector3(90, 0, 0));
+                draw(() => body.render(device, camera(new BaseCamera(), Vector3.Zero, 10)));
+                Matrix[] drawn = new Matrix[2];
+                model.CopyAbsoluteBoneTransformsTo(drawn);
+                Assert.Equal(0, Vector3.Distance(drawn[1].Translation, hat.getWorld().Translation), 3);
+                Assert.Equal(0, Vector3.Distance(drawn[1].Translation, body.getBoneMatrix(1).Translation), 3);
+
+                BasicEffect blue = new BasicEffect(device) { DiffuseColor = Color.Blue.ToVector3() };
+                Color[] pixels = draw(() =>
+                {
+                    device.RasterizerState = RasterizerState.CullNone;
+                    body.render(blue, blue.CurrentTechnique.Name);
+                });
+                Assert.Equal(Color.Blue, pixels[32 + 32 * 64]);
             });
         }
 
@@ -277,15 +345,30 @@ namespace Drizzle.Tests
                 sprite.initialise(texture(4, 4, (x, y) => Color.Red));
                 sprite.setPosition(40, 40);
                 sprite.setScale(2, 2);
+                // a sheet given as a texture and its frame size has its frames' bounds too; drawn at twice its size
+                AnimatedSprite plain = new AnimatedSprite();
+                plain.initialise(texture(8, 4, (x, y) => x % 4 == 3 ? Color.Transparent : Color.Blue), 4, 4);
+                plain.setPosition(20, 10);
+                Assert.Equal(new Rectangle(20, 10, 3, 4), plain.getBoundingBox());
+                plain.setScale(2, 2);
+                // a flipped part of a texture turns about its own part
+                Sprite part = new Sprite();
+                part.initialise(texture(8, 4, (x, y) => Color.Yellow));
+                part.setEffect(SpriteEffects.FlipHorizontally);
+                part.setPosition(30, 20);
                 SpriteBatch batch = new SpriteBatch(device);
                 Color[] pixels = draw(() =>
                 {
                     anim.render(batch);
                     sprite.render(batch);
+                    plain.render(batch);
+                    part.render(batch, new Rectangle(0, 0, 4, 4));
                 });
                 Assert.Equal(Color.White, pixels[11 + 11 * 64]);
                 Assert.Equal(Color.Red, pixels[47 + 47 * 64]);
                 Assert.Equal(Color.Black, pixels[49 + 49 * 64]);
+                Assert.Equal(Color.Blue, pixels[23 + 15 * 64]);
+                Assert.Equal(Color.Yellow, pixels[32 + 22 * 64]);
             });
         }
 
@@ -304,6 +387,8 @@ namespace Drizzle.Tests
                 Assert.True(Collision2D.PerPixelPoint(new Vector2(9, 9), sprite));
                 Assert.False(Collision2D.PerPixelPoint(new Vector2(11, 9), sprite));
                 Assert.False(Collision2D.PerPixelPoint(new Vector2(20, 20), sprite));
+                // half way down the first row is still the first row
+                Assert.False(Collision2D.PerPixelPoint(new Vector2(11, 8.5f), sprite));
             });
         }
 
@@ -331,6 +416,17 @@ namespace Drizzle.Tests
                 system.update(0.6f);
                 Assert.Equal(0, system.getParticleCount());
                 Assert.True(system.isFinished());
+
+                // a particle used again waits out its start delay again before it shows
+                settings.RunOnce = false;
+                settings.Capacity = 1;
+                settings.EmitPerSecond = 1;
+                settings.MinimumStartDelay = settings.MaximumStartDelay = 0.5f;
+                system.initialize(settings);
+                foreach (float step in new[] { 1, 0.6f, 0.5f, 0.5f })
+                    system.update(step);
+                Assert.Equal(1, system.getParticleCount());
+                Assert.Equal(Color.Black, draw(() => system.render(batch))[32 + 32 * 64]);
             });
         }
 
@@ -353,6 +449,18 @@ namespace Drizzle.Tests
             system.update(0.6f);
             Assert.Equal(0, system.getParticleCount());
             Assert.True(system.isFinished());
+
+            // a particle used again waits out its start delay again, and is not drawn until then
+            ParticleSystem delayed = new ParticleSystem();
+            delayed.initialize(new ParticleSystemSettings
+            {
+                Capacity = 1, EmitPerSecond = 1, MinimumLifetime = 0.5f, MaximumLifetime = 0.5f, MinimumStartDelay = 0.5f, MaximumStartDelay = 0.5f,
+                MinimumVelocity = Vector3.UnitY, MaximumVelocity = Vector3.UnitY, Colours = new[] { Color.White }
+            });
+            foreach (float step in new[] { 1, 0.6f, 0.5f, 0.5f, 0.2f })
+                delayed.update(step);
+            Assert.Equal(0, delayed.getUsedParticle(0).getPosition().Y);
+            Assert.Equal(0, delayed.populatePointSprites(null));
         }
 
         [Fact]
@@ -419,6 +527,8 @@ namespace Drizzle.Tests
                 Assert.True(like(Color.Yellow, pixels[36 + 11 * 64]));
                 button.hide();
                 Assert.False(button.checkCollision(12, 12));
+                // a hidden button fades out
+                Assert.NotEqual(Color.Black, draw(() => button.render(batch))[36 + 11 * 64]);
             });
         }
 
@@ -441,6 +551,30 @@ namespace Drizzle.Tests
         }
 
         [Fact]
+        public void GameMessagePagesThroughItsLinesThenHides()
+        {
+            GameHost.Run(() =>
+            {
+                GameMessage.initialise(texture(1, 1, (x, y) => Color.Black), 0, 0, 4, 4, 3);
+                GameMessage.setMessage(new[] { "a", "b", "c", "d", "e", "f" });
+                GameMessage.show();
+                GameMessage.nextPage();
+                Assert.True(GameMessage.isVisible());
+                // six lines are two pages of three
+                GameMessage.nextPage();
+                Assert.False(GameMessage.isVisible());
+
+                // the next message starts on its first page
+                GameMessage.setMessage(new[] { "x" });
+                GameMessage.show();
+                SpriteBatch batch = new SpriteBatch(device);
+                SpriteFont letters = font();
+                Color[] pixels = draw(() => { for (int i = 0; i < 21; i++) GameMessage.render(letters, batch, Color.White); });
+                Assert.True(like(Color.White, pixels[5 + 10 * 64]));
+            });
+        }
+
+        [Fact]
         public void ExStringDrawsPadIconsWhereItsTagsWere()
         {
             GameHost.Run(() =>
@@ -454,6 +588,12 @@ namespace Drizzle.Tests
                 plain.initialise(font(), Color.White);
                 plain.setPosition(4, 40);
                 plain.setText("Press a");
+                // a longer tag, listed later, before a shorter one on the same line
+                ExString.addButton(texture(1, 1, (x, y) => Color.Blue), "{start}");
+                ExString both = new ExString();
+                both.initialise(font(), Color.White);
+                both.setPosition(4, 24);
+                both.setText("{start} {a}");
 
                 Assert.Equal("Press {a}\n{a}", tagged.getText());
                 SpriteBatch batch = new SpriteBatch(device);
@@ -461,12 +601,15 @@ namespace Drizzle.Tests
                 {
                     tagged.renderFull(batch);
                     plain.renderFull(batch);
+                    both.renderFull(batch);
                 });
                 // a tag's icon takes three spaces: after "Press " on line one, at the start of line two
                 Assert.Equal(Color.White, pixels[6 + 8 * 64]);
                 Assert.Equal(Color.Red, pixels[34 + 8 * 64]);
                 Assert.Equal(Color.Red, pixels[8 + 16 * 64]);
                 Assert.Equal(Color.Black, pixels[36 + 44 * 64]);
+                Assert.Equal(Color.Blue, pixels[8 + 28 * 64]);
+                Assert.Equal(Color.Red, pixels[26 + 28 * 64]);
             });
         }
 
@@ -649,6 +792,7 @@ namespace Drizzle.Tests
             Assert.Equal(MathHelper.PiOver2, Util.TurnToFace(0, new Vector2(0, -1), 1), 4);
             Assert.Equal(MathHelper.PiOver4, Util.TurnToFace(0, new Vector2(0, -1), 0.5f), 4);
             Assert.Equal(1, Util.TurnToFace(1, Vector2.Zero, 1));
+            Assert.Equal(90, Util.toDegrees(new Vector3(0, MathHelper.PiOver2, 0)).Y, 3);
         }
 
         [Fact]

@@ -47,6 +47,10 @@ namespace Drizzle.Tests
                 Assert.False(Collision2D.PerPixelSprite(a, sprite(texture, 2, 0)));
                 // a's opaque half meets b's opaque half
                 Assert.True(Collision2D.PerPixelSprite(a, sprite(texture, 1, 1)));
+                // the alpha-limited check reads a flipped sprite as it is drawn: b's opaque half is then on its right
+                Sprite flipped = sprite(texture, -2, 0);
+                flipped.setEffect(SpriteEffects.FlipHorizontally);
+                Assert.True(Collision2D.PerPixelSprite(a, flipped, 70));
                 Assert.True(Collision2D.BoundingBoxCollision(new Rectangle(0, 0, 4, 4), new Rectangle(3, 3, 4, 4)));
                 Assert.False(Collision2D.PointInBox(new Vector2(5, 5), new Rectangle(0, 0, 4, 4)));
             });

@@ -80,7 +80,7 @@ namespace SynoRel
             //calculate new position
             if (fDistance <= 0)
             {
-                fDistance = (float)Math.Sqrt(vPosition.X * vPosition.X + vPosition.Y * vPosition.Y + vPosition.Z * vPosition.Z);
+                fDistance = Vector3.Distance(vPosition, vLookAt);
             }
             vPosition.X = vLookAt.X + fDistance * (float)Math.Sin(MathHelper.ToRadians(fPitch)) * (float)Math.Cos(MathHelper.ToRadians(fHeading));
             vPosition.Y = vLookAt.Y + fDistance * (float)Math.Cos(MathHelper.ToRadians(fPitch));

@@ -165,6 +165,7 @@ namespace SynoRel
                 miEmitedParticalCount++;
                 mfParticlesToEmit--;
             }
+            if (mFreeParticles.Count == 0) mfParticlesToEmit = 0;
         }
 
         public void render(BaseCamera cam)
@@ -179,7 +180,7 @@ namespace SynoRel
             //render each of the particles
             if (mUsedParticles.Count > 0)
             {
-                populatePointSprites(cam);
+                int iVisible = populatePointSprites(cam);
                 mEffect.Parameters["View"].SetValue(cam.getView());
                 mEffect.Parameters["Projection"].SetValue(cam.getProjection());
                 mEffect.Parameters["ColorMap"].SetValue(mSettings.Texture);
@@ -188,7 +189,8 @@ namespace SynoRel
                 //begin the pass
                 mEffect.CurrentTechnique.Passes[0].Apply();
 
-                GameHelper.getDevice().DrawUserPrimitives(PrimitiveType.PointList, mVertices, 0, mUsedParticles.Count);
+                if (iVisible > 0)
+                    GameHelper.getDevice().DrawUserPrimitives(PrimitiveType.PointList, mVertices, 0, iVisible);
             }
 
             //reset
@@ -205,12 +207,13 @@ namespace SynoRel
             //render each of the particles
             if (mUsedParticles.Count > 0)
             {
-                populatePointSprites(cam);
+                int iVisible = populatePointSprites(cam);
 
                 effect.Parameters["ColorMap"].SetValue(mSettings.Texture);
                 effect.CurrentTechnique.Passes[0].Apply();
 
-                GameHelper.getDevice().DrawUserPrimitives(PrimitiveType.PointList, mVertices, 0, mUsedParticles.Count);
+                if (iVisible > 0)
+                    GameHelper.getDevice().DrawUserPrimitives(PrimitiveType.PointList, mVertices, 0, iVisible);
             }
         }
 
@@ -227,7 +230,7 @@ namespace SynoRel
             bStop = true;
         }
 
-        public void populatePointSprites(BaseCamera cam)
+        public int populatePointSprites(BaseCamera cam)
         {
             int j = 0;
             for (int i = 0; i < mUsedParticles.Count; i++)
@@ -238,6 +241,7 @@ namespace SynoRel
                     j++;
                 }
             }
+            return j;
         }
        
         public void setTexture(Texture2D texture)

@@ -27,6 +27,7 @@ namespace SynoRel
 			this.vPosition = Vector3.Zero;
 			this.vScale = Vector3.One;
 			this.vRotation = Vector3.Zero;
+			this.mWorld = Matrix.Identity;
 			this.attachedObjects = new List<AttachedMesh>();
 		}
 		public void setModel(Model model)
@@ -206,7 +207,7 @@ namespace SynoRel
 			AttachedMesh am;
 			am.iBoneId = id;
 			am.mMesh = meshmodel;
-			am.mMesh.setWorldMatrix(getMeshPartMatrix(id) * mOriginalState[id] * getWorld());
+			am.mMesh.setWorldMatrix(getBoneMatrix(id));
 			this.attachedObjects.Add(am);
 		}
 		public int getAttachedMeshCount()
@@ -231,7 +232,7 @@ namespace SynoRel
 			AttachedMesh am;
 			am.iBoneId = boneId;
 			am.mMesh = meshmodel;
-			am.mMesh.setWorldMatrix(getMeshPartMatrix(boneId) * mOriginalState[boneId] * getWorld());
+			am.mMesh.setWorldMatrix(getBoneMatrix(boneId));
 			this.attachedObjects.Add(am);
 		}
 		public Mesh getAttachedMesh(int id)
@@ -291,7 +292,12 @@ namespace SynoRel
 			{
 				return Matrix.Identity;
 			}
-			return mOriginalState[id] * getMeshPartMatrix(id) * getWorld();
+			Matrix bone = getMeshPartMatrix(id) * mOriginalState[id];
+			for (ModelBone parent = this.mModel.Bones[id].Parent; parent != null; parent = parent.Parent)
+			{
+				bone *= getMeshPartMatrix(parent.Index) * mOriginalState[parent.Index];
+			}
+			return bone * getWorld();
 		}
 		public Matrix getWorld()
 		{
@@ -321,7 +327,7 @@ namespace SynoRel
 			int boneId = 0;
 			for(int i = 0; i < attachedObjects.Count; i++)
 			{
-				attachedObjects[i].mMesh.setWorldMatrix(getMeshPartMatrix(attachedObjects[i].iBoneId) * mOriginalState[attachedObjects[i].iBoneId] * getWorld());
+				attachedObjects[i].mMesh.setWorldMatrix(getBoneMatrix(attachedObjects[i].iBoneId));
 				attachedObjects[i].mMesh.render(device, cam);
 			}
 			foreach(ModelMesh mesh in this.mModel.Meshes)
@@ -373,12 +379,17 @@ namespace SynoRel
 				pass.Apply();
 				for (int i = 0; i < this.attachedObjects.Count; i++)
 				{
-					attachedObjects[i].mMesh.setWorldMatrix(getMeshPartMatrix(attachedObjects[i].iBoneId) * mOriginalState[attachedObjects[i].iBoneId] * getWorld());
+					attachedObjects[i].mMesh.setWorldMatrix(getBoneMatrix(attachedObjects[i].iBoneId));
 					attachedObjects[i].mMesh.render(effect, technique);
 				}
 				foreach (ModelMesh mesh in mModel.Meshes)
 				{
-					mesh.Draw();
+					foreach (ModelMeshPart meshpart in mesh.MeshParts)
+					{
+						GameHelper.getDevice().SetVertexBuffer(meshpart.VertexBuffer);
+						GameHelper.getDevice().Indices = meshpart.IndexBuffer;
+						GameHelper.getDevice().DrawIndexedPrimitives(PrimitiveType.TriangleList, meshpart.VertexOffset, 0, meshpart.NumVertices, meshpart.StartIndex, meshpart.PrimitiveCount);
+					}
 				}
 			}
 		}
@@ -386,7 +397,7 @@ namespace SynoRel
 		{
 			for (int i = 0; i < this.attachedObjects.Count; i++)
 			{
-				attachedObjects[i].mMesh.setWorldMatrix(getMeshPartMatrix(attachedObjects[i].iBoneId) * mOriginalState[attachedObjects[i].iBoneId] * getWorld());
+				attachedObjects[i].mMesh.setWorldMatrix(getBoneMatrix(attachedObjects[i].iBoneId));
 				attachedObjects[i].mMesh.render();
 			}
 			foreach (ModelMesh mesh in mModel.Meshes)

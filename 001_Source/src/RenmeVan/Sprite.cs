@@ -177,10 +177,10 @@ namespace SynoRel
 			switch (effect)
 			{
 				case SpriteEffects.FlipHorizontally:
-					batch.Draw(tSource, new Rectangle((int)vPosition.X + (tSource.Width - source.Width), (int)vPosition.Y + (tSource.Height - source.Height), (int)(source.Width * vScale.X), (int)(source.Height * vScale.Y)), source, this.cTint, this.fRotation, new Vector2(tSource.Width - this.vPivot.X, vPivot.Y), effect, 0.0f);
+					batch.Draw(tSource, new Rectangle((int)vPosition.X + (tSource.Width - source.Width), (int)vPosition.Y + (tSource.Height - source.Height), (int)(source.Width * vScale.X), (int)(source.Height * vScale.Y)), source, this.cTint, this.fRotation, new Vector2(source.Width - this.vPivot.X, vPivot.Y), effect, 0.0f);
 					break;
 				case SpriteEffects.FlipVertically:
-					batch.Draw(tSource, new Rectangle((int)vPosition.X + (tSource.Width - source.Width), (int)vPosition.Y + (tSource.Height - source.Height), (int)(source.Width * vScale.X), (int)(source.Height * vScale.Y)), source, this.cTint, this.fRotation, new Vector2(vPivot.X, tSource.Height - vPivot.Y), effect, 0.0f);
+					batch.Draw(tSource, new Rectangle((int)vPosition.X + (tSource.Width - source.Width), (int)vPosition.Y + (tSource.Height - source.Height), (int)(source.Width * vScale.X), (int)(source.Height * vScale.Y)), source, this.cTint, this.fRotation, new Vector2(vPivot.X, source.Height - vPivot.Y), effect, 0.0f);
 					break;
 				default:
 					batch.Draw(tSource, new Rectangle((int)vPosition.X + (tSource.Width - source.Width), (int)vPosition.Y + (tSource.Height - source.Height), (int)(source.Width * vScale.X), (int)(source.Height * vScale.Y)), source, this.cTint, this.fRotation, this.vPivot, effect, 0.0f);

@@ -179,6 +179,8 @@ namespace SynoRel
                     return (width - 1) - (x - left) + (y - top) * width;
                 case SpriteEffects.FlipVertically:
                     return (x - left) + ((height - 1) - (y - top)) * width;
+                case SpriteEffects.FlipHorizontally | SpriteEffects.FlipVertically:
+                    return (width - 1) - (x - left) + ((height - 1) - (y - top)) * width;
                 default:
                     return (x - left) + (y - top) * width;
             }
@@ -211,9 +213,9 @@ namespace SynoRel
                 for (int x = left; x < right; ++x)
                 {
                     // Get the color of both pixels at this point
-                    float colorSrc = srcColor[(x - recSourceBounding.Left) + (y - recSourceBounding.Top) * recSourceBounding.Width];
+                    float colorSrc = srcColor[GetPerPixelIndex(x, y, recSourceBounding.Top, recSourceBounding.Left, recSourceBounding.Width, recSourceBounding.Height, source.getEffect())];
 
-                    float colorDest = destColor[(x - recDestinationBounding.Left) + (y - recDestinationBounding.Top) * recDestinationBounding.Width];
+                    float colorDest = destColor[GetPerPixelIndex(x, y, recDestinationBounding.Top, recDestinationBounding.Left, recDestinationBounding.Width, recDestinationBounding.Height, destination.getEffect())];
 
                     // If both pixels are within the alpha limit,
                     // then an intersection has been found
@@ -235,7 +237,7 @@ namespace SynoRel
                 return false;
             }
 
-            Rectangle recSourceBounding = source.getBoundingBox();
+            Rectangle recSourceBounding = source.getFrameBoundingBox();
             Rectangle recDestinationBounding = destination.getBoundingBox();
 
             float[] srcColor = source.getAlphaData();
@@ -252,9 +254,9 @@ namespace SynoRel
                 for (int x = left; x < right; ++x)
                 {
                     // Get the color of both pixels at this point
-                    float colorSrc = srcColor[(x - recSourceBounding.Left) + (y - recSourceBounding.Top) * recSourceBounding.Width];
+                    float colorSrc = srcColor[GetPerPixelIndex(x, y, recSourceBounding.Top, recSourceBounding.Left, recSourceBounding.Width, recSourceBounding.Height, source.getEffect())];
 
-                    float colorDest = destColor[(x - recDestinationBounding.Left) + (y - recDestinationBounding.Top) * recDestinationBounding.Width];
+                    float colorDest = destColor[GetPerPixelIndex(x, y, recDestinationBounding.Top, recDestinationBounding.Left, recDestinationBounding.Width, recDestinationBounding.Height, destination.getEffect())];
 
                     // If both pixels are within the alpha limit,
                     // then an intersection has been found
@@ -277,7 +279,7 @@ namespace SynoRel
             }
 
             Rectangle recSourceBounding = source.getBoundingBox();
-            Rectangle recDestinationBounding = destination.getBoundingBox();
+            Rectangle recDestinationBounding = destination.getFrameBoundingBox();
 
             float[] srcColor = source.getAlphaData();
             float[] destColor = destination.getAlphaData();
@@ -294,9 +296,9 @@ namespace SynoRel
                 {
                     // Get the color of both pixels at this point
 
-                    float colorSrc = srcColor[(x - recSourceBounding.Left) + (y - recSourceBounding.Top) * recSourceBounding.Width];
+                    float colorSrc = srcColor[GetPerPixelIndex(x, y, recSourceBounding.Top, recSourceBounding.Left, recSourceBounding.Width, recSourceBounding.Height, source.getEffect())];
 
-                    float colorDest = destColor[(x - recDestinationBounding.Left) + (y - recDestinationBounding.Top) * recDestinationBounding.Width];
+                    float colorDest = destColor[GetPerPixelIndex(x, y, recDestinationBounding.Top, recDestinationBounding.Left, recDestinationBounding.Width, recDestinationBounding.Height, destination.getEffect())];
 
                     // If both pixels are within the alpha limit,
                     // then an intersection has been found
@@ -318,8 +320,8 @@ namespace SynoRel
                 return false;
             }
 
-            Rectangle recSourceBounding = source.getBoundingBox();
-            Rectangle recDestinationBounding = destination.getBoundingBox();
+            Rectangle recSourceBounding = source.getFrameBoundingBox();
+            Rectangle recDestinationBounding = destination.getFrameBoundingBox();
 
             float[] srcColor = source.getAlphaData();
             float[] destColor = destination.getAlphaData();
@@ -335,9 +337,9 @@ namespace SynoRel
                 for (int x = left; x < right; ++x)
                 {
                     // Get the color of both pixels at this point
-                    float colorSrc = srcColor[(x - recSourceBounding.Left) + (y - recSourceBounding.Top) * recSourceBounding.Width];
+                    float colorSrc = srcColor[GetPerPixelIndex(x, y, recSourceBounding.Top, recSourceBounding.Left, recSourceBounding.Width, recSourceBounding.Height, source.getEffect())];
 
-                    float colorDest = destColor[(x - recDestinationBounding.Left) + (y - recDestinationBounding.Top) * recDestinationBounding.Width];
+                    float colorDest = destColor[GetPerPixelIndex(x, y, recDestinationBounding.Top, recDestinationBounding.Left, recDestinationBounding.Width, recDestinationBounding.Height, destination.getEffect())];
 
                     // If both pixels are within the alpha limit,
                     // then an intersection has been found
@@ -367,7 +369,7 @@ namespace SynoRel
             //This give you the index of a 2D array in a 1D format. 
             //Much better then making a 2d array and saves using the loops to 
             //find the index in a 2D array  
-            int index = (int)(vTEMP.X + vTEMP.Y * destination.getSource().Width);
+            int index = (int)vTEMP.X + (int)vTEMP.Y * destination.getSource().Width;
 
             if (destination.colourData[index].A > 0)
             {
@@ -386,7 +388,7 @@ namespace SynoRel
             Vector2 vTEMP = point - destination.getPosition() + destination.getPivot();
             vTEMP /= destination.getScale();
 
-            int index = (int)(vTEMP.X + vTEMP.Y * destination.getSource().Width);
+            int index = (int)vTEMP.X + destination.getFrameColumn() * destination.getWidth() + ((int)vTEMP.Y + destination.getFrameRow() * destination.getHeight()) * destination.getSource().Width;
 
             if (destination.colourData[index].A > 0)
             {
@@ -407,7 +409,7 @@ namespace SynoRel
 
             vTEMP /= destination.getScale();
 
-            int index = (int)(vTEMP.X + vTEMP.Y * destination.getSource().Width);
+            int index = (int)vTEMP.X + (int)vTEMP.Y * destination.getSource().Width;
 
             if (destination.colourData[index].A > alpha)
             {

@@ -106,6 +106,10 @@ namespace SynoRel
                 // dec count amount needed to emit
                 mfToEmit--;
             }
+
+            // no debt builds up while every particle is in use
+            if (mFreeParticles.Count == 0)
+                mfToEmit = 0;
         }
 
         public void render(SpriteBatch batch)

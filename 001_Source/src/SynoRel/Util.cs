@@ -40,7 +40,7 @@ namespace SynoRel
 
         public static Vector3 toDegrees(Vector3 vVector)
         {
-            return new Vector3(MathHelper.ToDegrees(vVector.Y), MathHelper.ToDegrees(vVector.X), MathHelper.ToDegrees(vVector.Z));
+            return new Vector3(MathHelper.ToDegrees(vVector.X), MathHelper.ToDegrees(vVector.Y), MathHelper.ToDegrees(vVector.Z));
         }
 
         public static Vector3 toRadians(Vector3 vVector)

@@ -62,7 +62,7 @@ namespace SynoRel
 
 
            FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read);
-           BinaryReader reader = new BinaryReader(stream);
+           using BinaryReader reader = new BinaryReader(stream);
 
            for (var y = 0; y < HEIGHT; y++)
            {
@@ -95,7 +95,7 @@ namespace SynoRel
             Int32 size;
 
             FileStream stream = new FileStream(filename, FileMode.Open, FileAccess.Read);
-            BinaryReader Reader = new BinaryReader(stream);
+            using BinaryReader Reader = new BinaryReader(stream);
 
             Reader.BaseStream.Seek(10, SeekOrigin.Current);
             size = (Int32)Reader.ReadUInt32();
@@ -175,6 +175,7 @@ namespace SynoRel
                     total += vertices[x + (y * WIDTH)].TexWeights.Y;
                     total += vertices[x + (y * WIDTH)].TexWeights.Z;
                     total += vertices[x + (y * WIDTH)].TexWeights.W;
+                    if (total == 0) total = 1; // a height between the bands keeps no weight
       
                     vertices[x + (y * WIDTH)].TexWeights.X /= total;
                     vertices[x + (y * WIDTH)].TexWeights.Y /= total;

@@ -27,6 +27,7 @@ namespace SynoRel
         public static void setMessage(String[] lines)
         {
             sLines = lines;
+            iPageNum = 0;
         }
 
         public static void show()
@@ -47,7 +48,7 @@ namespace SynoRel
         public static void nextPage()
         {
             iPageNum++;
-            if (iPageNum > sLines.Length / iLinesPerPage)
+            if (iPageNum * iLinesPerPage >= sLines.Length)
             {
                 hide();
             }

@@ -71,6 +71,7 @@ namespace SynoRel
         {
             // Setup age
             mfAge = 0.0f;
+            mfStartAge = 0.0f;
             mbIsAlive = bMakeAlive;
 
             // Setup attributes

@@ -19,7 +19,7 @@ namespace SynoRel
         /// <param name="sDirectory">The directory of the XML file</param>
         static public T Load<T>(string sDirectory)
         {
-            FileStream Input = new FileStream(sDirectory, FileMode.Open, FileAccess.Read);
+            using FileStream Input = new FileStream(sDirectory, FileMode.Open, FileAccess.Read);
             XmlSerializer Serializer = new XmlSerializer(typeof(T));
             T Deserialized = (T)Serializer.Deserialize(Input);
             Input.Close();
@@ -34,7 +34,7 @@ namespace SynoRel
         /// <param name="type">The datatype of the return object</param>
         static public object Load(string sDirectory, Type type)
         {
-            FileStream Input = new FileStream(sDirectory, FileMode.Open, FileAccess.Read);
+            using FileStream Input = new FileStream(sDirectory, FileMode.Open, FileAccess.Read);
             XmlSerializer Serializer = new XmlSerializer(type);
             object Deserialized = Serializer.Deserialize(Input);
             Input.Close();
@@ -50,7 +50,7 @@ namespace SynoRel
         /// <param name="data">The data to be serialized</param>
         static public void Save<T>(string sDirectory, T data)
         {
-            FileStream Output = new FileStream(sDirectory, FileMode.Create, FileAccess.Write);
+            using FileStream Output = new FileStream(sDirectory, FileMode.Create, FileAccess.Write);
             XmlSerializer Serializer = new XmlSerializer(typeof(T));
             Serializer.Serialize(Output, data);
             Output.Close();

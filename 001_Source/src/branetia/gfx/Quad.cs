@@ -138,8 +138,14 @@ namespace SynoRel
                 effect.Texture = tTexture;
                 effect.TextureEnabled = true;
             }
+            else
+            {
+                effect.TextureEnabled = false;
+            }
             foreach (EffectPass pass in effect.CurrentTechnique.Passes)
             {
+                if (vbVertices != null) vbVertices.Dispose();
+                if (ibIndices != null) ibIndices.Dispose();
                 vbVertices = new VertexBuffer(device, VertexPositionNormalTexture.VertexDeclaration, 4, BufferUsage.WriteOnly);
                 vbVertices.SetData(vertices);
                 ibIndices = new IndexBuffer(device, IndexElementSize.ThirtyTwoBits, 6, BufferUsage.WriteOnly);
@@ -156,6 +162,8 @@ namespace SynoRel
         /// <param name="device">The current graphics device.</param>
         public void render(GraphicsDevice device)
         {
+            if (vbVertices != null) vbVertices.Dispose();
+            if (ibIndices != null) ibIndices.Dispose();
             vbVertices = new VertexBuffer(device, VertexPositionNormalTexture.VertexDeclaration, 4, BufferUsage.WriteOnly);
             vbVertices.SetData(vertices);
             ibIndices = new IndexBuffer(device, IndexElementSize.ThirtyTwoBits, 6, BufferUsage.WriteOnly);

@@ -35,6 +35,7 @@ namespace SynoRel
         internal void initialize(ParticleSystemSettings2D settings)
         {
             mfAge = 0;
+            mfStartAge = 0;
             mbIsAlive = true;
             mSettings = settings;
             Vector3 vLow, vHigh;

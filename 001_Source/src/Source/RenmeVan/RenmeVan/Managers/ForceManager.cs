@@ -38,6 +38,7 @@ namespace SynoRel
                 {
                     forceList.RemoveAt(i);
                     forceLabels.RemoveAt(i);
+                    i--;
                 }
             }
         }

@@ -144,6 +144,7 @@ namespace SynoRel
                 {
                     textureList.RemoveAt(i);
                     textureIds.RemoveAt(i);
+                    i--;
                 }
             }
         }
@@ -165,6 +166,7 @@ namespace SynoRel
                 {
                     shaderList.RemoveAt(i);
                     shaderIds.RemoveAt(i);
+                    i--;
                 }
             }
         }
@@ -187,6 +189,7 @@ namespace SynoRel
                 {
                     modelList.RemoveAt(i);
                     modelIds.RemoveAt(i);
+                    i--;
                 }
             }
         }

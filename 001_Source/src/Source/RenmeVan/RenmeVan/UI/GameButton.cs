@@ -184,7 +184,6 @@ namespace SynoRel
                     fontCol.W = fFade;
                     fontColour = new Color(fontCol);
                     sLabel.setColour(fontColour);
-                    return;
                 }
                 else
                 {

@@ -44,15 +44,15 @@ namespace SynoRel
 		}
 		public Vector2 getSize()
 		{
-			return font.MeasureString(sText) * vScale;
+			return font.MeasureString(sLines == null ? sText : string.Join("\n", sLines)) * vScale;
 		}
 		public float getHeight()
 		{
-			return font.MeasureString(sText).Y * vScale.Y;
+			return font.MeasureString(sLines == null ? sText : string.Join("\n", sLines)).Y * vScale.Y;
 		}
 		public float getWidth()
 		{
-			return font.MeasureString(sText).X * vScale.X;
+			return font.MeasureString(sLines == null ? sText : string.Join("\n", sLines)).X * vScale.X;
 		}
 		public void initialise(SpriteFont spriteFont, Color color)
 		{
@@ -227,6 +227,7 @@ namespace SynoRel
 						maxSize.Y = stringSize.Y;
 					}
 				}
+				maxSize.Y *= sLines.Length; //the lines stand one under the other
 				maxSize /= vAutoScale; //where if maxsize = max width/height you want you divide by 1
 				float scale;
 				if(maxSize.X > maxSize.Y)
@@ -276,6 +277,18 @@ namespace SynoRel
 				
 				lines[lineIndex] = lines[lineIndex].Remove(newbutton.Index, searchTag.Length);
 				lines[lineIndex] = lines[lineIndex].Insert(newbutton.Index, "   ");
+
+				//tags found before on this line and after this one move with the shorter or longer text
+				for(int o=0; o<buttonLocations.Count; ++o)
+				{
+					foreach(ExStringButton button in buttonLocations[o])
+					{
+						if(button.Line == lineIndex && button.Index > newbutton.Index)
+						{
+							button.Index -= searchTag.Length - 3;
+						}
+					}
+				}
 			}
 		}
 		public string getText()
@@ -299,13 +312,13 @@ namespace SynoRel
 				{
 					for (int i=0; i<sLines.Length; ++i)
 					{
-						spriteBatch.DrawString(font, sLines[i], vPosition + new Vector2(0, font.MeasureString("|y").Y*i*vScale.Y) + vShadow, shadowColour, fRotation, vLineOrigins[i], vScale, effects, 0);
+						spriteBatch.DrawString(font, sLines[i], vPosition + Vector2.Transform(new Vector2(0, font.MeasureString("|y").Y*i*vScale.Y), Matrix.CreateRotationZ(fRotation)) + vShadow, shadowColour, fRotation, vLineOrigins[i], vScale, effects, 0);
 					}
 				}
 	
 				for (int i=0; i<sLines.Length; ++i)
 				{
-					spriteBatch.DrawString(font, sLines[i], vPosition + new Vector2(0, font.MeasureString("|y").Y*i*vScale.Y), colour, fRotation, vLineOrigins[i], vScale, effects, 0);
+					spriteBatch.DrawString(font, sLines[i], vPosition + Vector2.Transform(new Vector2(0, font.MeasureString("|y").Y*i*vScale.Y), Matrix.CreateRotationZ(fRotation)), colour, fRotation, vLineOrigins[i], vScale, effects, 0);
 				}
 
 				for(int i=0; i<buttonLocations.Count; ++i)
