@@ -238,6 +238,18 @@ namespace Drizzle.Tests
         }
 
         [Fact]
+        public void TheThirdHappyLayerFallsSilentWhenTheEcoBarDropsToThreeQuarters()
+        {
+            Menu(GameMenuState.Title);
+            Assert.Equal(0f, Run(() =>
+            {
+                Music.updateMusicState(1f);
+                Music.updateMusicState(0.75f);
+                return DrizzleGame.audioEngine.GetGlobalVariable("Happy3Volume");
+            }));
+        }
+
+        [Fact]
         public void NoCloudsLeftWithATreeStandingWinsThenResultsTopTenAndUpgrades()
         {
             play(calm: true);

@@ -100,7 +100,10 @@ namespace Drizzle_Xbox_360
                         happy3vol = amt - 2f; // 3
                     }
                     else
+                    {
                         happy2vol = amt - 1f; // 2
+                        happy3vol = 0f;
+                    }
                 }
                 else
                 {
