@@ -436,6 +436,23 @@ namespace Drizzle.Tests
         }
 
         [Fact]
+        public void TheFlyingRobotDeliversItsBucketWhileAMonsterCarriesAnEarlierOneOff()
+        {
+            play(calm: true);
+            Run(() => { player.getCareerData().bUnlockedFlying = true; tree(0).water(140); });
+            Bucket stolen = place(Keys.Enter, GameHelper.MarginRight);
+            // a red bucket at the left edge: the robot carries it right across to the red deposit
+            Bucket b = full(Keys.Escape, GameHelper.MarginLeft);
+            int eco = player.getEcoScore();
+            Run(() => RobotController.spawnFlying());
+            WaitFor(() => b.getRobotGrabbed(), 300);
+            // meanwhile a monster takes the first bucket off the screen
+            Run(() => MonsterController.addMonster(stolen.getPosition() - new Vector2(40, 0), MonsterType.Flying));
+            WaitFor(() => BucketController.getBucketCount() == 0, 600);
+            Assert.Equal(eco + 70, player.getEcoScore());
+        }
+
+        [Fact]
         public void TheGroundMonsterHurtsEachTreeOnItsWayThenLeavesOrDiesInTheRain()
         {
             play(calm: true);

@@ -212,6 +212,18 @@ namespace Drizzle_Xbox_360
 									MonsterController.getFlyingMonster(i).setTargetBucket(MonsterController.getFlyingMonster(i).getTargetBucket() - 1);
 								}
 							}
+							if(RobotController.getFlying().getGrabbedBucket() > iHoldingBucket)
+							{
+								RobotController.getFlying().setGrabbedBucket(RobotController.getFlying().getGrabbedBucket() - 1);
+							}
+							if(RobotController.getFlying().getTargetBucket() > iHoldingBucket)
+							{
+								RobotController.getFlying().setTargetBucket(RobotController.getFlying().getTargetBucket() - 1);
+							}
+							else if(RobotController.getFlying().getTargetBucket() == iHoldingBucket)
+							{
+								RobotController.getFlying().setTargetBucket(-1);
+							}
 
 							BucketController.remove(iHoldingBucket);
 							bActive = false;
