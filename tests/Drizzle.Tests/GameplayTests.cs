@@ -207,6 +207,22 @@ namespace Drizzle.Tests
         }
 
         [Fact]
+        public void ABucketThatBreaksLeavesTheHandHoldingItsOwnBucket()
+        {
+            play(calm: true);
+            Bucket broken = place(Keys.Enter, 300);
+            place(Keys.Enter, 500);
+            Bucket held = place(Keys.Enter, 700);
+            Run(() => GameCursor.setCursorPosition(0, held.getPosition()));
+            Hold(Keys.Q, true);
+            WaitFor(() => player.getGrabbedBucket() == 2, 10);
+            Run(() => broken.modifyHealth(-100));
+            Frames(2);
+            Assert.Same(held, bucket(player.getGrabbedBucket()));
+            Hold(Keys.Q, false);
+        }
+
+        [Fact]
         public void TreesGrowWithWaterDieInTheRainAndSeedWhenMature()
         {
             play(calm: true);

@@ -185,14 +185,14 @@ namespace Drizzle_Xbox_360
                 if (bucketList[i].getHealth() == 0)
                 {
                     //important note here:  We store the index to the bucket within our list in the player.  When we delete a bucket, we must
-                    //iterate through all players and modify their index when necessary.
+                    //iterate through all players and modify their index when necessary (safeRemove does so for the local players).
                     for (int p = 0; p < PlayerController.getPlayerCount(); p++)
                     {
                         if (i == PlayerController.getPlayer(p).getGrabbedBucket())
                         {
                             PlayerController.getPlayer(p).setGrabbedBucket(-1);
                         }
-                        else if (PlayerController.getPlayer(p).getGrabbedBucket() > i)
+                        else if (GameSettings.playerTypes[p] != GameSettings.ePlayerBits.Local && PlayerController.getPlayer(p).getGrabbedBucket() > i)
                         {
                             PlayerController.getPlayer(p).setGrabbedBucket(PlayerController.getPlayer(p).getGrabbedBucket() - 1);
                         }
@@ -244,9 +244,11 @@ namespace Drizzle_Xbox_360
                         }
 
                         DrizzleGame.soundBank.PlayCue("Destroyed");
-                        PlayerController.getPlayer(bucketList[i].getOwner()).setGrabbedBucket(-1);
+                        if (PlayerController.getPlayer(bucketList[i].getOwner()).getGrabbedBucket() == i)
+                            PlayerController.getPlayer(bucketList[i].getOwner()).setGrabbedBucket(-1);
                         
                         safeRemove(i);
+                        i--;
                     }
                 }
             }
