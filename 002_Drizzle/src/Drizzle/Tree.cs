@@ -127,7 +127,7 @@ namespace Drizzle_Xbox_360
             {
                 PlayerController.modifyEcoDeductions(30);
 
-                    if (deathSound == null)
+                    if (deathSound == null || deathSound.IsStopped)
                     {
                         for (int a = 0; a < PlayerController.getPlayerCount(); a++)
                         {

@@ -701,6 +701,7 @@ namespace Drizzle_Xbox_360
                                 iNumOfCollectedDrops++;
 
                                 tmpDropColor = r.getDropColor();
+                                tmpAcidBurn = false;
 
                                 if (r.getDropColor() == Color.Blue)
                                 {

@@ -24,7 +24,7 @@ namespace Drizzle_Xbox_360
             if (shieldList[treeId] == null && TreeController.getTree(treeId) != null)
             {
                 shieldList[treeId] = new Shield();
-                shieldList[treeId].initialise(TreeController.getTree(treeId).getPosition(), 100, tShield, tDisplacement);
+                shieldList[treeId].initialise(TreeController.getTree(treeId).getPosition(), maxHealth, tShield, tDisplacement);
             }
         }
 

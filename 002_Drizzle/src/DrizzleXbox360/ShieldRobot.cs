@@ -68,6 +68,7 @@ namespace Drizzle_Xbox_360
             }
             rState = RobotState.Moving;
             iTargetTree = -1;
+            placedShield = false;
         }
 
         public void setTargetTree(int tree) { iTargetTree = tree; }

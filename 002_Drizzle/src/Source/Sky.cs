@@ -129,6 +129,7 @@ namespace Drizzle_Xbox_360
                     cloud.vPosition = new Vector2( -sCloud.getWidth(), Rand.NextFloat( 0.0f, GameHelper.getScreenHeight() / 2 ) );
                     cloud.vVelocity = new Vector2( 25.0f, 0.0f );
                     sClouds.Add( cloud );
+                    fElapsed = 0.0f;
                 }
             }
 

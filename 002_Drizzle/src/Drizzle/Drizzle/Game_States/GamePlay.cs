@@ -45,6 +45,7 @@ namespace Drizzle_Xbox_360
                     StateManager.setPreviousState(StateManager.getCurrentState());
                     StateManager.setCurrentState(GameState.Paused);
                     DrizzleGame.soundBank.PlayCue("Pause");
+                    break;
                 }
             }
 
