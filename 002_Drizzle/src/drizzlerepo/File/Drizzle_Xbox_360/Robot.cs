@@ -296,6 +296,7 @@ namespace Drizzle_Xbox_360
                         {
                             if (sRobot.getPosition().X < GameHelper.MarginLeft + 67 || sRobot.getPosition().X > GameHelper.MarginRight - 67)
                             {
+                                iRefillTarget = sRobot.getPosition().X < GameHelper.getScreenWidth() / 2f ? -1 : 1;
                                 if (iCurrentWater < iCapacity && isAbleToRefill())
                                 {
                                     if (sRobot.getPosition().X < GameHelper.getScreenWidth() / 2f)
@@ -341,6 +342,7 @@ namespace Drizzle_Xbox_360
                         {
                             if (sRobot.getPosition().X < GameHelper.MarginLeft + 67 || sRobot.getPosition().X > GameHelper.MarginRight - 67)
                             {
+                                iRefillTarget = sRobot.getPosition().X < GameHelper.getScreenWidth() / 2f ? -1 : 1;
                                 if (iCurrentWater < iCapacity && isAbleToRefill())
                                 {
                                     if (sRobot.getPosition().X < GameHelper.getScreenWidth() / 2f)
@@ -900,6 +902,11 @@ namespace Drizzle_Xbox_360
                     deathSound = null;
                 }
             }
+            if (waterSound != null && (rState != RobotState.ActionLoop || iCurrentHealth <= 0))
+            {
+                waterSound.Stop(AudioStopOptions.Immediate);
+                waterSound = null;
+            }
             dustParticles.Update(DrizzleGame.time);
             leafParticles.Update(DrizzleGame.time);
 
@@ -990,6 +997,11 @@ namespace Drizzle_Xbox_360
 
                         case RobotState.Moving:
                             {
+                                if (fTillWaterPriorityCheck > 0)
+                                {
+                                    fTillWaterPriorityCheck -= time;
+                                }
+
                                 // Check boundaries
                                 if (movementModifyer > 0)
                                 {

@@ -152,7 +152,7 @@ namespace Drizzle_Xbox_360
         public static void modifyHarvyExp(int exp)
         {
             iHarvyExp += exp;
-            if (iHarvyExp >= hStats.iLevel * 100)
+            while (iHarvyExp >= hStats.iLevel * 100)
             {
                 iHarvyExp -= hStats.iLevel * 100;
                 hStats.iLevel++;
