@@ -207,6 +207,22 @@ namespace Drizzle.Tests
         }
 
         [Fact]
+        public void ABucketThatBreaksLeavesTheHandHoldingItsOwnBucket()
+        {
+            play(calm: true);
+            Bucket broken = place(Keys.Enter, 300);
+            place(Keys.Enter, 500);
+            Bucket held = place(Keys.Enter, 700);
+            Run(() => GameCursor.setCursorPosition(0, held.getPosition()));
+            Hold(Keys.Q, true);
+            WaitFor(() => player.getGrabbedBucket() == 2, 10);
+            Run(() => broken.modifyHealth(-100));
+            Frames(2);
+            Assert.Same(held, bucket(player.getGrabbedBucket()));
+            Hold(Keys.Q, false);
+        }
+
+        [Fact]
         public void TreesGrowWithWaterDieInTheRainAndSeedWhenMature()
         {
             play(calm: true);
@@ -235,6 +251,18 @@ namespace Drizzle.Tests
             EcoBar bar = new EcoBar();
             Run(() => bar.initialise(null, null, s.iEcoF, s.iEcoD, s.iEcoC, s.iEcoB, s.iEcoA));
             Assert.Equal(new[] { "F", "D", "C", "B", "A", "A" }, new[] { 0, 1, 2, 3, 4, 5 }.Select(bar.getGrade));
+        }
+
+        [Fact]
+        public void TheThirdHappyLayerFallsSilentWhenTheEcoBarDropsToThreeQuarters()
+        {
+            Menu(GameMenuState.Title);
+            Assert.Equal(0f, Run(() =>
+            {
+                Music.updateMusicState(1f);
+                Music.updateMusicState(0.75f);
+                return DrizzleGame.audioEngine.GetGlobalVariable("Happy3Volume");
+            }));
         }
 
         [Fact]
@@ -421,6 +449,23 @@ namespace Drizzle.Tests
             WaitFor(() => MonsterController.getFlyingMonsterCount() == 0 && player.getGrabbedBucket() == -1, 600);
             Run(() => MonsterController.addMonster(new Vector2(1400, 150), MonsterType.Flying));
             WaitFor(() => BucketController.getBucketCount() == 0 && MonsterController.getFlyingMonsterCount() == 0, 900);
+        }
+
+        [Fact]
+        public void TheFlyingRobotDeliversItsBucketWhileAMonsterCarriesAnEarlierOneOff()
+        {
+            play(calm: true);
+            Run(() => { player.getCareerData().bUnlockedFlying = true; tree(0).water(140); });
+            Bucket stolen = place(Keys.Enter, GameHelper.MarginRight);
+            // a red bucket at the left edge: the robot carries it right across to the red deposit
+            Bucket b = full(Keys.Escape, GameHelper.MarginLeft);
+            int eco = player.getEcoScore();
+            Run(() => RobotController.spawnFlying());
+            WaitFor(() => b.getRobotGrabbed(), 300);
+            // meanwhile a monster takes the first bucket off the screen
+            Run(() => MonsterController.addMonster(stolen.getPosition() - new Vector2(40, 0), MonsterType.Flying));
+            WaitFor(() => BucketController.getBucketCount() == 0, 600);
+            Assert.Equal(eco + 70, player.getEcoScore());
         }
 
         [Fact]
