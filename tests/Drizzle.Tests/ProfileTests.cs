@@ -380,5 +380,24 @@ namespace Drizzle.Tests
                 File.Delete(sProfile);
             }
         }
+
+        [Fact]
+        public void AFailedSaveKeepsThePreviousProfile()
+        {
+            PlayerData data = new PlayerData();
+            data.cData.iTotalEcoScore = 1234;
+            GameHost.Run(() => device().saveCareer("Player 1", data));
+            join();
+            GameHost.WaitFor(() => !Notice.isActive(NoticeType.Profile));
+            // a team name that XML can't hold, found partway through writing
+            GameHost.Run(() =>
+            {
+                Player player = ((Player[])GameHost.Field(GameHost.MenuPart("menuProfileSelection"), "playerList"))[0];
+                player.createTeam("\u0001");
+                player.saveProfileNow();
+            });
+            GameHost.Press(Keys.Enter);
+            Assert.Equal(1234, device().loadCareer("Player 1").cData.iTotalEcoScore);
+        }
     }
 }

@@ -108,16 +108,17 @@ namespace Drizzle_Xbox_360
 
                 string filename = Path.Combine(storageContainer.Path, name + ".xml");
 
-                if (File.Exists(filename))
-                {
-                    File.Delete(filename);
-                }
-
-                FileStream fileStream = new FileStream(filename, FileMode.Create);
+                // Written in memory first, so that the previous save goes only for a whole one
+                MemoryStream memoryStream = new MemoryStream();
                 XmlSerializer serializer = new XmlSerializer(typeof(PlayerData));
                 try
                 {
-                    serializer.Serialize(fileStream, data);
+                    serializer.Serialize(memoryStream, data);
+                    if (File.Exists(filename))
+                    {
+                        File.Delete(filename);
+                    }
+                    File.WriteAllBytes(filename, memoryStream.ToArray());
                 }
                 catch (Exception)
                 {
@@ -126,8 +127,8 @@ namespace Drizzle_Xbox_360
                     Notice.hide(NoticeType.Profile);
                 }
 
-                fileStream.Flush();
-                fileStream.Close();
+                memoryStream.Flush();
+                memoryStream.Close();
 
                 storageContainer.Dispose();
             }
