@@ -203,6 +203,66 @@ namespace Drizzle.Tests
         }
 
         [Fact]
+        public void TheTeamBoxOpensOnTheFirstTeamOfTheProfileJoinedNow()
+        {
+            Func<string> shown = () => GameHost.Run(() => GameHost.Text(GameHost.Field(GameHost.MenuPart("menuProfileSelection"), "mTeamSelect"), "esMessage"));
+            PlayerData data = new PlayerData();
+            data.teamList.Add(new DrizzleTeam { sName = "Rain" });
+            data.teamList.Add(new DrizzleTeam { sName = "Shine" });
+            // on the game's thread, so that the host and its save folder are there first
+            GameHost.Run(() => device().saveCareer("Player 1", data));
+            Guide.SimulateTrialMode(false);
+            try
+            {
+                joinCoop(2);
+                Assert.True(readyAll(2));
+                GameHost.Press(Keys.F1);
+                GameHost.Hold(Keys.Right, true);
+                GameHost.WaitFor(() => (int)GameHost.Field(GameHost.MenuPart("menuProfileSelection"), "iSelectedTeam") == 1);
+                GameHost.Hold(Keys.Right, false);
+                Assert.Contains("Shine", shown());
+
+                // a later session, on a profile with other teams
+                data.teamList.Clear();
+                data.teamList.Add(new DrizzleTeam { sName = "Hail" });
+                data.teamList.Add(new DrizzleTeam { sName = "Snow" });
+                device().saveCareer("Player 1", data);
+                joinCoop(2);
+                Assert.True(readyAll(2));
+                Assert.Contains("Hail", shown());
+            }
+            finally
+            {
+                Guide.SimulateTrialMode(true);
+                GameHost.Press(Keys.F1);
+            }
+        }
+
+        [Fact]
+        public void EveryoneSigningOutOfTheTeamBoxGoesBackToTheJoinPanels()
+        {
+            Guide.SimulateTrialMode(false);
+            try
+            {
+                joinCoop(2);
+                Assert.True(readyAll(2));
+                GameHost.Run(() =>
+                {
+                    Gamer.SignedInGamers.SignOut(PlayerIndex.One);
+                    Gamer.SignedInGamers.SignOut(PlayerIndex.Two);
+                });
+                GameHost.Frames(2);
+                Assert.Equal(ProfileMenuState.Selection, profiles("menuState"));
+                Assert.All((Player[])profiles("playerList"), Assert.Null);
+            }
+            finally
+            {
+                Guide.SimulateTrialMode(true);
+                GameHost.Press(Keys.F1);
+            }
+        }
+
+        [Fact]
         public void QuickGameAndHighScoresAreClosedInTheTrial()
         {
             GameHost.SinglePlayer();

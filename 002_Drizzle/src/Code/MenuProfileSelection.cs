@@ -492,6 +492,7 @@ namespace Drizzle_Xbox_360
                                                                 break;
                                                             }
 
+                                                            iSelectedTeam = 0;
                                                             mTeamSelect.show();
                                                             menuState = ProfileMenuState.TeamName;
                                                             break;
@@ -546,7 +547,7 @@ namespace Drizzle_Xbox_360
                                             bool otherPlayerChoosing = false;
                                             for (int j = 0; j < 4; j++)
                                             {
-                                                if (playerList[j] != null && j != i)
+                                                if (playerList[j] != null && (int)playerList[j].playerGamer.PlayerIndex != i)
                                                 {
                                                     if (playerStates[j] == PlayerSelectionState.DeviceSelect || !playerList[j].operationFinished())
                                                     {
@@ -919,6 +920,8 @@ namespace Drizzle_Xbox_360
                     {
                         bShowCoopProfile = false;
                         mbConfirmNew.hide();
+                        mTeamSelect.hide();
+                        menuState = ProfileMenuState.Selection;
                         playerList[i] = null;
                         playerStates[i] = PlayerSelectionState.Join;
                     }
@@ -937,6 +940,8 @@ namespace Drizzle_Xbox_360
                         {
                             bShowCoopProfile = false;
                             mbConfirmNew.hide();
+                            mTeamSelect.hide();
+                            menuState = ProfileMenuState.Selection;
                             playerList[i] = null;
                             playerStates[i] = PlayerSelectionState.Join;
                         }
