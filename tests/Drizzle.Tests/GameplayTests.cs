@@ -305,6 +305,21 @@ namespace Drizzle.Tests
         }
 
         [Fact]
+        public void ATapWhileTheBonusCountsShowsTheWholeBonusOnce()
+        {
+            play(calm: true);
+            Bucket b = place(Keys.Enter, 500);
+            Run(() => { for (int i = 0; i < 10; i++) b.addDrop(); });
+            int bonus = 10 + Run(() => WaterDeposit.getWaterStored());
+            Run(() => CloudController.reset());
+            WaitFor(() => StateManager.getCurrentState() == GameState.GameOver, 10);
+            object results = Field(GameHost.Game, "resultScreen");
+            WaitFor(() => (int)Field(results, "iTotalBonus") > 0, 10);
+            Press(Keys.Enter);
+            Assert.Equal(bonus, Run(() => Field(results, "iFinalBonus")));
+        }
+
+        [Fact]
         public void StartPausesWithResumeRestartAndExit()
         {
             play(calm: true);

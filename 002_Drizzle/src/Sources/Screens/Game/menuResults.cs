@@ -397,7 +397,7 @@ namespace Drizzle_Xbox_360
 
                                 if (iStorageBonus > 0 || iBucketBonus > 0)
                                 {
-                                    iFinalBonus += iStorageBonus + iBucketBonus + iTotalBonus;
+                                    iFinalBonus += iStorageBonus + iBucketBonus;
                                 }
 
                                 iTotalBonus = 0;
