@@ -506,11 +506,11 @@ namespace Drizzle_Xbox_360
 
             if (Guide.IsVisible == true)
             {
-                if (StateManager.getCurrentState() == GameState.InGame)
+                if (StateManager.getCurrentState() == GameState.InGame || StateManager.getCurrentState() == GameState.Tutorial)
                 {
                     Music.pause();
+                    StateManager.setPreviousState(StateManager.getCurrentState());
                     StateManager.setCurrentState(GameState.Paused);
-                    StateManager.setPreviousState(GameState.InGame);
                 }
 
                 base.Update(gameTime);
@@ -893,7 +893,7 @@ namespace Drizzle_Xbox_360
                         else
                         {
                             // This code should pause the game if a controller is disconnected
-                            if ( SynoRel.GamePadManager.isConnected(PlayerController.getPlayer(i).playerGamer.PlayerIndex) == false && StateManager.getCurrentState() == GameState.InGame)
+                            if ( SynoRel.GamePadManager.isConnected(PlayerController.getPlayer(i).playerGamer.PlayerIndex) == false && (StateManager.getCurrentState() == GameState.InGame || StateManager.getCurrentState() == GameState.Tutorial))
                             {
                                 StateManager.setPreviousState(StateManager.getCurrentState());
                                 StateManager.setCurrentState(GameState.Paused);

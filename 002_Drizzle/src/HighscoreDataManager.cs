@@ -265,9 +265,9 @@ namespace Drizzle_Xbox_360
                 {
                     hsData = (HighScoreData)formatter.Deserialize(fs);
                 }
-                catch (InvalidOperationException )
+                catch (Exception)
                 {
-                    //This happens when the data is corrupt
+                    //This happens when the data is corrupt or can't be read
                     hsData = new HighScoreData();
                     addScore(-1, 1000, false, "aG");
                     for (int i = 0; i < 7; i++)

@@ -58,7 +58,7 @@ namespace Drizzle_Xbox_360
             }
 
             NoticeBar bar = new NoticeBar();
-
+            bar.initialise(background, harvy);
             bar.setType(type);
             bar.hide(index, notice);
             notices.Add(bar);
@@ -96,6 +96,7 @@ namespace Drizzle_Xbox_360
                 if (notices[i].isClosed())
                 {
                     notices.RemoveAt(i);
+                    i--;
                 }
             }
 

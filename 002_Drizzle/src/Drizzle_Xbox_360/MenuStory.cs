@@ -556,7 +556,7 @@ namespace Drizzle_Xbox_360
 							camera.rotateAroundTargetPitch( -GamePadManager.getRightStickY( (PlayerIndex)i ) );
 						}
 						camera.rotateAroundTargetHeading( -GamePadManager.getRightStickX( (PlayerIndex)i ) );
-						if ( GamePadManager.getRightStickY( (PlayerIndex)i ) != 0 && GamePadManager.getRightStickX( (PlayerIndex)i ) != 0 )
+						if ( GamePadManager.getRightStickY( (PlayerIndex)i ) != 0 || GamePadManager.getRightStickX( (PlayerIndex)i ) != 0 )
 						{
 							bPlayerRotatingWorld = true;
 						}

@@ -71,7 +71,7 @@ namespace Drizzle_Xbox_360
 
                 sBackground.render(DrizzleGame.spriteBatch);
                 sCog1.setRotation(sCog1.getRotation() + MathHelper.ToRadians(2));
-                sCog2.setRotation(sCog1.getRotation() + MathHelper.ToRadians(2));
+                sCog2.setRotation(sCog2.getRotation() + MathHelper.ToRadians(2));
                 sBar.setScale(ContentLoader.totalLoadedPercent(), 1.0f);
                 sBar.render(DrizzleGame.spriteBatch);
                 sCog1.render(DrizzleGame.spriteBatch);

@@ -789,6 +789,11 @@ namespace Drizzle_Xbox_360
 				if (iSelectedOption < 0)
 				{
 					iSelectedOption = 5;
+					// up from the first stat comes to the last robot still for sale
+					while (iSelectedOption > 2 && !buyButtons[iSelectedOption - 3].isVisible())
+					{
+						iSelectedOption--;
+					}
 					int cost;
 
 					switch (iSelectedOption)
