@@ -722,7 +722,7 @@ namespace Drizzle_Xbox_360
                         if (!bCoopMode)
                         {
                             if (playerList.Length > 0)
-                                if (playerStates[0] == PlayerSelectionState.DeviceSelect && !playerList[0].storageDeviceSelected() && !Guide.IsVisible && asyncResult == null)
+                                if (playerStates[0] == PlayerSelectionState.DeviceSelect && !playerList[0].storageDeviceSelected() && !Guide.IsVisible && (asyncResult == null || asyncResult.IsCompleted))
                                 {
                                     iPlayerSelecting = 0;
                                     asyncResult = Guide.BeginShowStorageDeviceSelector(new AsyncCallback(selectDevice), null);
@@ -735,7 +735,7 @@ namespace Drizzle_Xbox_360
                                 for (int i = 0; i < playerList.Length; i++)
                                 {
                                     if (playerList[i] != null)
-                                        if (!playerList[i].storageDeviceSelected() && playerStates[i] == PlayerSelectionState.DeviceSelect && !Guide.IsVisible && asyncResult == null)
+                                        if (!playerList[i].storageDeviceSelected() && playerStates[i] == PlayerSelectionState.DeviceSelect && !Guide.IsVisible && (asyncResult == null || asyncResult.IsCompleted))
                                         {
                                             iPlayerSelecting = i;
                                             asyncResult = Guide.BeginShowStorageDeviceSelector(new AsyncCallback(selectDevice), null);
@@ -877,9 +877,9 @@ namespace Drizzle_Xbox_360
         private void selectDevice(IAsyncResult result)
         {
         #if XBOX360
-            if (asyncResult != null)
+            if (result != null)
             {
-                playerList[iPlayerSelecting].setStorageDevice(Guide.EndShowStorageDeviceSelector(asyncResult));
+                playerList[iPlayerSelecting].setStorageDevice(Guide.EndShowStorageDeviceSelector(result));
             }
             asyncResult = null;
             if (playerList[iPlayerSelecting].storageDeviceSelected())
