@@ -186,8 +186,8 @@ namespace Drizzle.Tests
         /// <summary>The text of an ExString field of the game's.</summary>
         public static string Text(object owner, string name) { return ((SynoRel.ExString)Field(owner, name)).getText(); }
 
-        /// <summary>A file in the game's save folder, as the Storage stand-in gives it.</summary>
-        public static string SaveFile(string name) { return System.IO.Path.Combine(new Microsoft.Xna.Framework.Storage.StorageDevice().OpenContainer("Drizzle").Path, name); }
+        /// <summary>A file in the game's save folder, as the Storage stand-in gives it (the run's own folder, so the game starts first).</summary>
+        public static string SaveFile(string name) { start(); return System.IO.Path.Combine(new Microsoft.Xna.Framework.Storage.StorageDevice().OpenContainer("Drizzle").Path, name); }
 #endif
 
         /// <summary>Types text, as SDL hands on what a keyboard types.</summary>
