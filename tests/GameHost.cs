@@ -35,14 +35,19 @@ namespace Drizzle.Tests
 
         public static Game Game { get { start(); return game; } }
 
+        /// <summary>Saves go to a folder of this run's own, from before any test names a save file or makes a save device.</summary>
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void ownSaves()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "drizzle-tests-" + Environment.ProcessId));
+        }
+
         static void start()
         {
             lock (work)
             {
                 if (game != null)
                     return;
-                // saves go to a folder of this run's own
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", System.IO.Path.Combine(System.IO.Path.GetTempPath(), "drizzle-tests-" + Environment.ProcessId));
                 ManualResetEventSlim ready = new ManualResetEventSlim();
                 Thread thread = new Thread(() =>
                 {
@@ -186,8 +191,8 @@ namespace Drizzle.Tests
         /// <summary>The text of an ExString field of the game's.</summary>
         public static string Text(object owner, string name) { return ((SynoRel.ExString)Field(owner, name)).getText(); }
 
-        /// <summary>A file in the game's save folder, as the Storage stand-in gives it (the run's own folder, so the game starts first).</summary>
-        public static string SaveFile(string name) { start(); return System.IO.Path.Combine(new Microsoft.Xna.Framework.Storage.StorageDevice().OpenContainer("Drizzle").Path, name); }
+        /// <summary>A file in the game's save folder, as the Storage stand-in gives it.</summary>
+        public static string SaveFile(string name) { return System.IO.Path.Combine(new Microsoft.Xna.Framework.Storage.StorageDevice().OpenContainer("Drizzle").Path, name); }
 #endif
 
         /// <summary>Types text, as SDL hands on what a keyboard types.</summary>

@@ -25,8 +25,6 @@ namespace Drizzle.Tests
 
         static SaveData device()
         {
-            // the game sets the run's own save folder when it starts
-            _ = GameHost.Game;
             SaveData save = new SaveData();
             save.setDevice(new StorageDevice());
             return save;
