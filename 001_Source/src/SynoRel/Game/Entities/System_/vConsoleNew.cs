@@ -48,11 +48,11 @@ namespace SynoRel
 		}
 		public float getHeight()
 		{
-			return font.MeasureString(sLines == null ? sText : string.Join("\n", sLines)).Y * vScale.Y;
+			return getSize().Y;
 		}
 		public float getWidth()
 		{
-			return font.MeasureString(sLines == null ? sText : string.Join("\n", sLines)).X * vScale.X;
+			return getSize().X;
 		}
 		public void initialise(SpriteFont spriteFont, Color color)
 		{
