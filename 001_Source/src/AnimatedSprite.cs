@@ -354,10 +354,10 @@ namespace SynoRel
         /// Manages frame updating along with various animation effects such as
         /// looping and stopping
         /// </summary>
-        /// <param name="currenttime">The time elapsed since the last update in seconds</param>
-        public void update(float currenttime)
+        /// <param name="elapsed">The time elapsed since the last update in seconds</param>
+        public void update(float elapsed)
         {
-            fElapsed += currenttime;
+            fElapsed += elapsed;
             if((fElapsed >= animList[iCurrentAnimation].fUpdateRate) && bPlaying)
             {
                 fElapsed = 0.0f;

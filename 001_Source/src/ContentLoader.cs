@@ -75,23 +75,23 @@ namespace SynoRel
         {
             exTextureFileNames.Add(directory);
             exTextureID.Add(id);
-            ExTextureSettings example = new ExTextureSettings();
-            example.colourData = colourData;
-            example.alphaMap = alphaMap;
-            exTextureSettings.Add(example);
+            ExTextureSettings settings = new ExTextureSettings();
+            settings.colourData = colourData;
+            settings.alphaMap = alphaMap;
+            exTextureSettings.Add(settings);
         }
 
         public static void addExTexture(string directory, string id, bool colourData, bool alphaMap, int framex, int framey, bool frameAlphaMap)
         {
             exTextureFileNames.Add(directory);
             exTextureID.Add(id);
-            ExTextureSettings example = new ExTextureSettings();
-            example.colourData = colourData;
-            example.alphaMap = alphaMap;
-            example.framex = framex;
-            example.framey = framey;
-            example.frameAlphaMap = frameAlphaMap;
-            exTextureSettings.Add(example);
+            ExTextureSettings settings = new ExTextureSettings();
+            settings.colourData = colourData;
+            settings.alphaMap = alphaMap;
+            settings.framex = framex;
+            settings.framey = framey;
+            settings.frameAlphaMap = frameAlphaMap;
+            exTextureSettings.Add(settings);
         }
 
         //Loads our content items using our parallel lists
@@ -104,19 +104,19 @@ namespace SynoRel
 
             for (int i = 0; i < exTextureFileNames.Count; i++)
             {
-                ExTexture example = new ExTexture();
+                ExTexture exTexture = new ExTexture();
                 if (exTextureSettings[i].framex > 0 && exTextureSettings[i].framey > 0)
                 {
-                    example.initialise(cm.Load<Texture2D>(exTextureFileNames[i]), exTextureSettings[i].colourData,
+                    exTexture.initialise(cm.Load<Texture2D>(exTextureFileNames[i]), exTextureSettings[i].colourData,
                     exTextureSettings[i].alphaMap, exTextureSettings[i].framex, exTextureSettings[i].framey, exTextureSettings[i].frameAlphaMap);
                 }
                 else
                 {
-                    example.initialise(cm.Load<Texture2D>(exTextureFileNames[i]), exTextureSettings[i].colourData,
+                    exTexture.initialise(cm.Load<Texture2D>(exTextureFileNames[i]), exTextureSettings[i].colourData,
             exTextureSettings[i].alphaMap);
                 }
 
-                exTextures.Add(example);
+                exTextures.Add(exTexture);
             }
 
             for (int i = 0; i < modelFileNames.Count; i++)
@@ -138,10 +138,9 @@ namespace SynoRel
         //Used to allow an effective progress bar when the content needs to be loaded over a few frames
         public static float totalLoadedPercent()
         {
-            int numberTotal = (textures.Count + models.Count + shaders.Count + xmls.Count + exTextures.Count);
+            int numberLoaded = (textures.Count + models.Count + shaders.Count + xmls.Count + exTextures.Count);
             int totalObjects = (textureID.Count + modelID.Count + shaderID.Count + xmlID.Count + exTextureID.Count);
-            float percentageTotal = ((float)numberTotal / (float)totalObjects);
-            return percentageTotal;
+            return ((float)numberLoaded / (float)totalObjects);
         }
 
         //Use these methods to retrieve content and make sure the id you pass is the same as the id you assigned the object!

@@ -130,45 +130,45 @@ namespace SynoRel
             }
 
             //find left index
-            for (int x = 0; x < frameWidth && bottom == -1; x++)
+            for (int x = 0; x < frameWidth && left == -1; x++)
             {
-                for (int y = top; y < frameHeight && bottom == -1; y++)
+                for (int y = top; y < frameHeight && left == -1; y++)
                 {
                     //if we find the pixel then break with index
                     if (colourData[(frameX * frameWidth) + x + ((frameY * frameHeight) + (y)) * imageWidth].A > 40)
                     {
-                        bottom = x;
+                        left = x;
                     }
                 }
             }
 
             //if we find nothing then make full width
-            if (bottom == -1)
+            if (left == -1)
             {
-                bottom = 0;
+                left = 0;
             }
 
             //find height (bottom-top)
-            for (i = frameHeight - 1; i >= top && left == -1; i--)
+            for (i = frameHeight - 1; i >= top && bottom == -1; i--)
             {
-                for (int x = bottom; x < frameWidth && left == -1; x++)
+                for (int x = left; x < frameWidth && bottom == -1; x++)
                 {
                     if (colourData[(frameX * frameWidth) + x + ((frameY * frameHeight) + (i)) * imageWidth].A > 40)
                     {
-                        left = i + 1;
+                        bottom = i + 1;
                     }
                 }
             }
             //if we dont find height then full height
-            if (left == -1)
+            if (bottom == -1)
             {
-                left = frameHeight;
+                bottom = frameHeight;
             }
 
             //find width (right-left)
-            for (int x = frameWidth - 1; x >= bottom && right == -1; x--)
+            for (int x = frameWidth - 1; x >= left && right == -1; x--)
             {
-                for (int y = top; y < left && right == -1; y++)
+                for (int y = top; y < bottom && right == -1; y++)
                 {
                     //if we find the pixel then break with index
                     if (colourData[(frameX * frameWidth) + x + ((frameY * frameHeight) + (y)) * imageWidth].A > 40)
@@ -183,21 +183,21 @@ namespace SynoRel
             {
                 right = frameWidth;
             }
-            return new Rectangle(bottom, top, right - bottom, left - top);
+            return new Rectangle(left, top, right - left, bottom - top);
         }
         private float[] getFrameAlpha(int top, int bottom, int left, int right, int width, int height, int framex, int framey)
         {
-            float[] sums = new float[framex * framey];
+            float[] alphas = new float[framex * framey];
 
             for (int y = top; y < bottom; y++)
             {
                 for (int x = left; x < right; x++)
                 {
-                    sums[x - left + ((y - top) * framex)] = colourData[x + (y * width)].A;
+                    alphas[x - left + ((y - top) * framex)] = colourData[x + (y * width)].A;
                 }
             }
 
-            return sums;
+            return alphas;
         }
     }
 }

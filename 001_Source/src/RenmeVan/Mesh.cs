@@ -322,9 +322,9 @@ namespace SynoRel
 			{
 				mModel.Bones[i].Transform = getMeshPartMatrix(i) * mOriginalState[i];
 			}
-			Matrix[] objects = new Matrix[this.mModel.Bones.Count];
-			this.mModel.CopyAbsoluteBoneTransformsTo(objects);
-			int boneId = 0;
+			Matrix[] boneTransforms = new Matrix[this.mModel.Bones.Count];
+			this.mModel.CopyAbsoluteBoneTransformsTo(boneTransforms);
+			int meshId = 0;
 			for(int i = 0; i < attachedObjects.Count; i++)
 			{
 				attachedObjects[i].mMesh.setWorldMatrix(getBoneMatrix(attachedObjects[i].iBoneId));
@@ -333,14 +333,14 @@ namespace SynoRel
 			foreach(ModelMesh mesh in this.mModel.Meshes)
 			{
 
-				if (this.bMeshPartVisible[boneId])
+				if (this.bMeshPartVisible[meshId])
 				{
 					foreach (BasicEffect b in mesh.Effects)
 					{
 						b.EnableDefaultLighting();
 						b.View = cam.getView();
 						b.Projection = cam.getProjection();
-						b.World =  objects[mesh.ParentBone.Index] * getWorld();
+						b.World =  boneTransforms[mesh.ParentBone.Index] * getWorld();
 						if(b.Texture != null)
 							b.TextureEnabled = true;
 						if(tBaseTexture != null)
@@ -351,7 +351,7 @@ namespace SynoRel
 					}
 					mesh.Draw();
 				}
-				boneId++;
+				meshId++;
 			}
 		}
 		public void render(Effect effect)

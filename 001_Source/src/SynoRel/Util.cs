@@ -27,14 +27,14 @@ namespace SynoRel
         public static Vector3 quaternionToEuler(Quaternion rotation)
         {
             float _w = rotation.W;
-            float _x = rotation.Y;
-            float _y = rotation.X;
+            float _y = rotation.Y;
+            float _x = rotation.X;
             float _z = rotation.Z;
             return new Vector3
             {
-                X = (float)Math.Atan2(2f * (_w * _x + _y * _z), 1.0 - 2.0 * (Math.Pow(_x, 2) + Math.Pow(_y, 2))),
-                Y = (float)Math.Asin(2f * (_w * _y - _z * _x)),
-                Z = (float)Math.Atan2(2f * (_w * _z + _x * _y), 1.0 - 2.0 * (Math.Pow(_y, 2) + Math.Pow(_z, 2)))
+                X = (float)Math.Atan2(2f * (_w * _y + _x * _z), 1.0 - 2.0 * (Math.Pow(_y, 2) + Math.Pow(_x, 2))),
+                Y = (float)Math.Asin(2f * (_w * _x - _z * _y)),
+                Z = (float)Math.Atan2(2f * (_w * _z + _y * _x), 1.0 - 2.0 * (Math.Pow(_x, 2) + Math.Pow(_z, 2)))
             };
         }
 

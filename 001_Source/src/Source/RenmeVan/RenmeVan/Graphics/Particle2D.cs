@@ -146,8 +146,8 @@ namespace SynoRel
 
             mvPosition += mvVelocity * fElapsedTime;
 
-            float iLerpAmount = Util.saturate(mfAge / mfLifetime);
-            mfSize = MathHelper.Lerp(mfStartSize, mfEndSize, iLerpAmount);
+            float fLerpAmount = Util.saturate(mfAge / mfLifetime);
+            mfSize = MathHelper.Lerp(mfStartSize, mfEndSize, fLerpAmount);
             if (mSettings.DisplayColoursInOrder)//if displaying in order then determind colour displayed
             {
                 mColour = new Color(Vector4.Lerp(mSettings.Colours[miStartColour].ToVector4(), mSettings.Colours[miEndColour].ToVector4(), Util.saturate(mfCurrentColourTime / mfColourChangeRate)));
@@ -165,7 +165,7 @@ namespace SynoRel
             }
             if (mfStartAlpha != mfEndAlpha)
             {
-                mColour = new Color(new Vector4(mColour.ToVector3(), MathHelper.Lerp(mfStartAlpha, mfEndAlpha, iLerpAmount)));
+                mColour = new Color(new Vector4(mColour.ToVector3(), MathHelper.Lerp(mfStartAlpha, mfEndAlpha, fLerpAmount)));
             }
             if (mfRotationSpeed != 0)
                 mfRotation += mfRotationSpeed * fElapsedTime;
