@@ -150,10 +150,6 @@ namespace SynoRel
 
         public Color[] getColourData()
         {
-            int startx = getFrameColumn() * iFrameSizeX;
-            int starty = getFrameRow() * iFrameSizeY;
-            int stridex = tSource.Width;
-
             Color[] frameData = new Color[iFrameSizeX * iFrameSizeY];
             int i = 0;
 

@@ -48,7 +48,7 @@ namespace SynoRel
                 alphaData = new float[image.Width * image.Height];
                 for (int i = 0; i < colourData.Length; i++)
                 {
-                    alphaData[i] = (float)colourData[i].A;
+                    alphaData[i] = colourData[i].A;
                 }
 
                 if (!bColourData)
@@ -84,7 +84,7 @@ namespace SynoRel
                 alphaData = new float[image.Width * image.Height];
                 for (int i = 0; i < colourData.Length; i++)
                 {
-                    alphaData[i] = (float)colourData[i].A;
+                    alphaData[i] = colourData[i].A;
                 }
             }
             //calculate individual frame bounds

@@ -66,7 +66,7 @@ namespace SynoRel
         {
             float temp = fTransitionSpeed;
             fTransitionSpeed = speed;
-            fTransitionTime *= fTransitionSpeed/(float)temp;
+            fTransitionTime *= fTransitionSpeed/temp;
         }
         public float getTransitionSpeed()
         {

@@ -45,7 +45,6 @@ namespace SynoRel
         //function to get the newest state
         static public void update()
         {
-            kState = new KeyboardState();
             kState = Keyboard.GetState();
         }
     }

@@ -155,7 +155,7 @@ namespace SynoRel
             mfParticlesToEmit += mSettings.EmitPerSecond * fElapsedTime;
 
             //move across
-            for (int i = 0; (int)mfParticlesToEmit > 0 && i < mFreeParticles.Count; i--, i++)
+            for (int i = 0; (int)mfParticlesToEmit > 0 && i < mFreeParticles.Count; )
             {
                 index = mFreeParticles[i];
                 mParticles[index].initialize(mSettings);

@@ -309,8 +309,7 @@ namespace SynoRel
 		}
 		public Matrix getMeshPartMatrix(int id)
 		{
-			Matrix mat = Matrix.CreateScale(vMeshPartScales[id]) * Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(vMeshPartRotations[id].Y), MathHelper.ToRadians(vMeshPartRotations[id].X), MathHelper.ToRadians(vMeshPartRotations[id].Z))* Matrix.CreateTranslation(vMeshPartTranslations[id]);
-			return mat;
+			return Matrix.CreateScale(vMeshPartScales[id]) * Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(vMeshPartRotations[id].Y), MathHelper.ToRadians(vMeshPartRotations[id].X), MathHelper.ToRadians(vMeshPartRotations[id].Z))* Matrix.CreateTranslation(vMeshPartTranslations[id]);
 		}
 		public Texture2D getTexture()
 		{

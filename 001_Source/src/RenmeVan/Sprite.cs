@@ -128,11 +128,11 @@ namespace SynoRel
 		}
 		public int getWidth()
 		{
-			return (int)((float)iWidth * vScale.X);
+			return (int)(iWidth * vScale.X);
 		}
 		public int getHeight()
 		{
-			return (int)((float)iHeight * vScale.Y);
+			return (int)(iHeight * vScale.Y);
 		}
 		public Color getColour()
 		{

@@ -93,7 +93,6 @@ namespace SynoRel
 
         public static Vector3 RandomPointOnSphere(float rad)
         {
-            float theRadius = rad;
             //random angle 0 - 2pi
             double angleA = (Rand.NextDouble() * Math.PI * 2);
             double angleB = (Rand.NextDouble() * Math.PI * 2);
@@ -103,7 +102,7 @@ namespace SynoRel
             float z = (float)Math.Sin(angleB) * (float)Math.Sin(angleA);
 
 
-            return new Vector3(x * theRadius, y * theRadius, z * theRadius);
+            return new Vector3(x * rad, y * rad, z * rad);
         }
     }
 }

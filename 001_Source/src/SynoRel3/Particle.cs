@@ -232,8 +232,8 @@ namespace SynoRel
             {
                 mfAngle += mvVelocity.X * fElapsedTime;
                 mfAngle2 += mvVelocity.Y * fElapsedTime;
-                mfAngle %= (float)(Math.PI * 2);
-                mfAngle2 %= (float)(Math.PI * 2);
+                mfAngle %= MathHelper.TwoPi;
+                mfAngle2 %= MathHelper.TwoPi;
                 mVertex.Position = new Vector3(
                             mSettings.EmitPosition.X + (float)(mSettings.EmitRadius.X *
                                 (Math.Sin(mfAngle) * Math.Cos(mfAngle2)))

@@ -478,8 +478,7 @@ namespace SynoRel
         }
         static public Vector2 getLeftStickDirection(PlayerIndex id)
         {
-            GamePadThumbSticks results = gState[(int)id].ThumbSticks;
-            return new Vector2(results.Left.X, -gState[(int)id].ThumbSticks.Left.Y);
+            return new Vector2(gState[(int)id].ThumbSticks.Left.X, -gState[(int)id].ThumbSticks.Left.Y);
         }
         static public float getLeftShoulder(PlayerIndex id)
         {

@@ -197,10 +197,9 @@ namespace SynoRel
         {
             if ((batch == null) || (mSettings.Texture == null))
                 return;
-            float size = mfSize;
             float zb = MathHelper.Distance(mZBuffer.X, mZBuffer.Y);
             float ldist = MathHelper.Distance(mZBuffer.X, mvPosition.Z);
-            batch.Draw(mSettings.Texture, new Rectangle((int)mvPosition.X, (int)mvPosition.Y, (int)size, (int)size), null, mColour, mfRotation, new Vector2(mSettings.Texture.Width / 2, mSettings.Texture.Height / 2), SpriteEffects.None, ldist/zb);
+            batch.Draw(mSettings.Texture, new Rectangle((int)mvPosition.X, (int)mvPosition.Y, (int)mfSize, (int)mfSize), null, mColour, mfRotation, new Vector2(mSettings.Texture.Width / 2, mSettings.Texture.Height / 2), SpriteEffects.None, ldist/zb);
         }
 
         public void setRelitivePosition(Vector3 diffrance)

@@ -69,14 +69,14 @@ namespace SynoRel
         public void setWidth(int width)
         {
             int diff = width - sButton.getSource().Width;
-            fScaleX = ((float)(diff + (float)sButton.getSource().Width) / (float)sButton.getSource().Width);
+            fScaleX = (diff + (float)sButton.getSource().Width) / sButton.getSource().Width;
             sButton.setScale(fScaleX,fScaleY);
         }
 
         public void setHeight(int height)
         {
             int diff = height - sButton.getSource().Height;
-            fScaleY = ((float)(diff + (float)sButton.getSource().Height) / (float)sButton.getSource().Height);
+            fScaleY = (diff + (float)sButton.getSource().Height) / sButton.getSource().Height;
             sButton.setScale(fScaleX, fScaleY);
         }
 

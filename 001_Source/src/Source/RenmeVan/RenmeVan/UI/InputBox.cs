@@ -155,7 +155,7 @@ namespace SynoRel
             {
                 int size = (int)font.MeasureString(displayText).X;
                 int diff = size - sBackground.getSource().Width;
-                scaleX = ((float)(diff + (float)sBackground.getSource().Width) / (float)sBackground.getSource().Width);
+                scaleX = (diff + (float)sBackground.getSource().Width) / sBackground.getSource().Width;
 
             }
             sBackground.setScale(scaleX, 1.0f);
