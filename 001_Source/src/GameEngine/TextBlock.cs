@@ -8,7 +8,6 @@ namespace SynoRel
         Left = 0,
         Center,
         Right,
-        Middle,
-        Centre = Center, Near = Left, Far = Right, None = Left
+        Middle
     }
 }

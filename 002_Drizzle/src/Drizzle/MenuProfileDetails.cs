@@ -88,21 +88,21 @@ namespace Drizzle_Xbox_360
 
            
             sGamerTag.initialise(DrizzleGame.sFont, Color.SkyBlue);
-            sGamerTag.setAlignment(StringAlignment.Centre);
+            sGamerTag.setAlignment(StringAlignment.Center);
             sGameComplete.initialise(DrizzleGame.sFont, Color.SkyBlue);
-            sGameComplete.setAlignment(StringAlignment.Centre);
+            sGameComplete.setAlignment(StringAlignment.Center);
 
             sIconLabel.initialise(DrizzleGame.sFont, Color.SkyBlue);
-            sIconLabel.setAlignment(StringAlignment.Centre);
+            sIconLabel.setAlignment(StringAlignment.Center);
             sIconLabel.setScale(0.75f);
             sIconLabel.setText(Drizzle_Xbox_360.Localization.Strings.LastLevel);
             sIconLabel.setPosition(sIconFrame.getPosition().X, sIconFrame.getPosition().Y + (sIconFrame.getHeight() - 14));
 
             sTotalEco.initialise(DrizzleGame.sFont, Color.SkyBlue);
-            sTotalEco.setAlignment(StringAlignment.Centre);
+            sTotalEco.setAlignment(StringAlignment.Center);
 
             sRobotLabel.initialise(DrizzleGame.sFont, Color.SkyBlue);
-            sRobotLabel.setAlignment(StringAlignment.Centre);
+            sRobotLabel.setAlignment(StringAlignment.Center);
             sRobotLabel.setText(Drizzle_Xbox_360.Localization.Strings.RobotsUnlocked);
             sRobotLabel.setPosition(GameHelper.getScreenWidth() / 2, sHarvey.getPosition().Y - sRobotLabel.getHeight());      
         }

@@ -59,7 +59,7 @@ namespace Drizzle_Xbox_360
                         
             sStartLabel = new ExString();
             sStartLabel.initialise(DrizzleGame.sFont, Color.SkyBlue);
-            sStartLabel.setAlignment(StringAlignment.Near);
+            sStartLabel.setAlignment(StringAlignment.Left);
             sStartLabel.setText(Drizzle_Xbox_360.Localization.Strings.StartResume);
             sStartLabel.setPosition(sBackground.getPosition().X + 8, sBackground.getPosition().Y + sBackground.getHeight() - (sStartLabel.getHeight() + 8));
 

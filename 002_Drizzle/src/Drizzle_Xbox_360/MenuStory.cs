@@ -109,11 +109,11 @@ namespace Drizzle_Xbox_360
 			sLevelHighlight.setPivot( sLevelHighlight.getWidth() / 2, sLevelHighlight.getHeight() / 2 );
 			sLevelName = new ExString();
 			sLevelName.initialise( DrizzleGame.sFont, Color.SkyBlue );
-			sLevelName.setAlignment( StringAlignment.Centre );
+			sLevelName.setAlignment( StringAlignment.Center );
 			sLevelName.setScale( 1.5f );
 			sLevelRequirement = new ExString();
 			sLevelRequirement.initialise( DrizzleGame.sFont, Color.SkyBlue );
-			sLevelRequirement.setAlignment( StringAlignment.Centre );
+			sLevelRequirement.setAlignment( StringAlignment.Center );
 			sLevelRequirement.setScale( 0.8f );
 
 			// Sprites.
@@ -177,7 +177,7 @@ namespace Drizzle_Xbox_360
 			{	// Buy Now.
 				sBuyNowLabel.initialise( DrizzleGame.sLargeFont, Color.White );
 				sBuyNowLabel.setText( Strings.YBuyGame );
-				sBuyNowLabel.setAlignment( StringAlignment.Centre );
+				sBuyNowLabel.setAlignment( StringAlignment.Center );
 				sBuyNowLabel.setScale( 0.5f );
 				sBuyNowLabel.setPosition( GameHelper.getScreenWidth() / 2, GameHelper.MarginBottom - sContinueLabel.getHeight() );
 			}
@@ -839,7 +839,7 @@ namespace Drizzle_Xbox_360
 				sLevelIcons[ i ].render( DrizzleGame.spriteBatch );
 			}
 			sTitle.render( DrizzleGame.spriteBatch );
-			ExString.render( DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.SkyBlue, new Vector2( GameHelper.getScreenWidth() / 2, GameHelper.MarginTop + 4 ), StringAlignment.Centre, true, Strings.Story );
+			ExString.render( DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.SkyBlue, new Vector2( GameHelper.getScreenWidth() / 2, GameHelper.MarginTop + 4 ), StringAlignment.Center, true, Strings.Story );
 
 			if ( bShowLevelInfo )
 			{

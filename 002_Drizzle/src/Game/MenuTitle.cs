@@ -51,7 +51,7 @@ namespace Drizzle_Xbox_360
             sContinueLabel.initialise(DrizzleGame.sLargeFont, Color.White);
             sContinueLabel.setText(Strings.AContinue);
             sContinueLabel.setScale(0.5f);
-            sContinueLabel.setAlignment(StringAlignment.Far);
+            sContinueLabel.setAlignment(StringAlignment.Right);
             sContinueLabel.setPosition((GameHelper.getScreenWidth() - GameHelper.MarginLeft), GameHelper.MarginBottom - sContinueLabel.getHeight());
 
             factorySmoke.Initialize();
@@ -66,7 +66,7 @@ namespace Drizzle_Xbox_360
 
                 sBuyNowLabel.initialise(DrizzleGame.sLargeFont, Color.White);
                 sBuyNowLabel.setText(Strings.YBuyGame);
-                sBuyNowLabel.setAlignment(StringAlignment.Centre);
+                sBuyNowLabel.setAlignment(StringAlignment.Center);
                 sBuyNowLabel.setScale(0.5f);
                 sBuyNowLabel.setPosition(GameHelper.getScreenWidth() / 2, GameHelper.MarginBottom - sBuyNowLabel.getHeight());
 

@@ -125,7 +125,7 @@ namespace Drizzle_Xbox_360
 
                         esDescription.setText(sDecriptionList[(iSelectedPage * 3) + iSelectedImage]);
                         
-                        esDescription.setAlignment(StringAlignment.Centre);
+                        esDescription.setAlignment(StringAlignment.Center);
                         esDescription.setPosition(GameHelper.getScreenWidth() / 2, 390);
                     }
                     else
@@ -141,7 +141,7 @@ namespace Drizzle_Xbox_360
 
                         esDescription.setText(sDecriptionList[(iSelectedPage * 3) + iSelectedImage]);
                         
-                        esDescription.setAlignment(StringAlignment.Centre);
+                        esDescription.setAlignment(StringAlignment.Center);
                         esDescription.setPosition(GameHelper.getScreenWidth() / 2, 390);
                     }
                     break;
@@ -159,7 +159,7 @@ namespace Drizzle_Xbox_360
 
                         esDescription.setText(sDecriptionList[(iSelectedPage * 3) + iSelectedImage]);
                         
-                        esDescription.setAlignment(StringAlignment.Centre);
+                        esDescription.setAlignment(StringAlignment.Center);
                         esDescription.setPosition(GameHelper.getScreenWidth() / 2, 390);
                     }
                     else
@@ -175,7 +175,7 @@ namespace Drizzle_Xbox_360
 
                         esDescription.setText(sDecriptionList[(iSelectedPage * 3) + iSelectedImage]);
                         
-                        esDescription.setAlignment(StringAlignment.Centre);
+                        esDescription.setAlignment(StringAlignment.Center);
                         esDescription.setPosition(GameHelper.getScreenWidth() / 2, 390);
                     }
                     break;
@@ -193,7 +193,7 @@ namespace Drizzle_Xbox_360
 
                         esDescription.setText(sDecriptionList[(iSelectedPage * 3) + iSelectedImage]);
 
-                        esDescription.setAlignment(StringAlignment.Centre);
+                        esDescription.setAlignment(StringAlignment.Center);
                         esDescription.setPosition(GameHelper.getScreenWidth() / 2, 390);
 
                         bShowEcoText = true;
@@ -211,7 +211,7 @@ namespace Drizzle_Xbox_360
 
                         esDescription.setText(sDecriptionList[(iSelectedPage * 3) + iSelectedImage]);
 
-                        esDescription.setAlignment(StringAlignment.Centre);
+                        esDescription.setAlignment(StringAlignment.Center);
                         esDescription.setPosition(GameHelper.getScreenWidth() / 2, 390);
                     }
                     break;
@@ -380,7 +380,7 @@ namespace Drizzle_Xbox_360
                 }
                 esDescription.renderFull(DrizzleGame.spriteBatch);
                 sSelection.render(DrizzleGame.spriteBatch);
-                ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sLargeFont, Color.SkyBlue, new Vector2(GameHelper.getScreenWidth() / 2, GameHelper.MarginBottom - 40), StringAlignment.Centre, new Vector2(0.75f), true, string.Format(Strings.InstPages,((iSelectedPage * 3) + (iSelectedImage + 1)).ToString()));
+                ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sLargeFont, Color.SkyBlue, new Vector2(GameHelper.getScreenWidth() / 2, GameHelper.MarginBottom - 40), StringAlignment.Center, new Vector2(0.75f), true, string.Format(Strings.InstPages,((iSelectedPage * 3) + (iSelectedImage + 1)).ToString()));
             }
             else
             {
@@ -393,10 +393,10 @@ namespace Drizzle_Xbox_360
 
             sBackLabel.renderFull(DrizzleGame.spriteBatch);
             sTitle.render(DrizzleGame.spriteBatch);
-            ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.SkyBlue, new Vector2(GameHelper.getScreenWidth() / 2, GameHelper.MarginTop + 4), StringAlignment.Centre, true, Strings.HowToPlay);
+            ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.SkyBlue, new Vector2(GameHelper.getScreenWidth() / 2, GameHelper.MarginTop + 4), StringAlignment.Center, true, Strings.HowToPlay);
             if (bShowEcoText)
             {
-                ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.Lime, sImageList[1].getPosition() + new Vector2(80,100), StringAlignment.None, Strings.EcoPoints);
+                ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.Lime, sImageList[1].getPosition() + new Vector2(80,100), StringAlignment.Left, Strings.EcoPoints);
             }
         }
     }

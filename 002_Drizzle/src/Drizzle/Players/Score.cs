@@ -28,7 +28,7 @@ namespace Drizzle_Xbox_360
                 c = new Color(0, 0, 255, 255);
             }
             sScore.initialise(DrizzleGame.sFont, c);
-            sScore.setAlignment(StringAlignment.None);
+            sScore.setAlignment(StringAlignment.Left);
             sScore.setPosition(pos);
             if (score > 0)
             {
@@ -61,7 +61,7 @@ namespace Drizzle_Xbox_360
                 c = new Color(0, 0, 255, 255);
             }
             sScore.initialise(DrizzleGame.sFont, c);
-            sScore.setAlignment(StringAlignment.None);
+            sScore.setAlignment(StringAlignment.Left);
             sScore.setPosition(pos);
             if (score > 0)
             {

@@ -70,11 +70,11 @@ namespace Drizzle_Xbox_360
                 Strings.AwardDesStarPlayer, Strings.AwardDesFullSquad, Strings.AwardDesThereThere };
 
             esName.initialise(DrizzleGame.sFont, Color.SkyBlue);
-            esName.setAlignment(StringAlignment.Centre);
+            esName.setAlignment(StringAlignment.Center);
             esName.setPosition(GameHelper.getScreenWidth() / 2, 490);
 
             esDescription.initialise(DrizzleGame.sFont, Color.White);
-            esDescription.setAlignment(StringAlignment.Centre);
+            esDescription.setAlignment(StringAlignment.Center);
             esDescription.setAutoScale(GameHelper.getScreenWidth() - GameHelper.MarginLeft * 2, 80);
             esDescription.setPosition(GameHelper.getScreenWidth() / 2, 540);
 
@@ -143,7 +143,7 @@ namespace Drizzle_Xbox_360
             sTerrain.render(DrizzleGame.spriteBatch);
             sBackground.render(DrizzleGame.spriteBatch);
             sTitle.render(DrizzleGame.spriteBatch);
-            ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.SkyBlue, new Vector2(GameHelper.getScreenWidth() / 2, GameHelper.MarginTop + 4), StringAlignment.Centre, true, Strings.Awards + " - " + player.playerGamer.Gamertag);
+            ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.SkyBlue, new Vector2(GameHelper.getScreenWidth() / 2, GameHelper.MarginTop + 4), StringAlignment.Center, true, Strings.Awards + " - " + player.playerGamer.Gamertag);
 
             // Earned awards show their picture, the rest are locked
             for (int i = 0; i < iAwardCount; i++)

@@ -99,13 +99,13 @@ namespace Drizzle_Xbox_360
         {
             sBackground.render(DrizzleGame.spriteBatch);
             sTitle.render(DrizzleGame.spriteBatch);
-            ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.SkyBlue, new Vector2(GameHelper.getScreenWidth() / 2, GameHelper.MarginTop + 4), StringAlignment.Centre, true, Strings.Controls);
+            ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.SkyBlue, new Vector2(GameHelper.getScreenWidth() / 2, GameHelper.MarginTop + 4), StringAlignment.Center, true, Strings.Controls);
 
             sSelection.render(DrizzleGame.spriteBatch);
             for (int i = 0; i < 2; i++)
             {
                 sIcons[i].render(DrizzleGame.spriteBatch);
-                ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.White, sIcons[i].getPosition() + new Vector2(0, 60), StringAlignment.Centre, i == 0 ? Strings.Hand : Strings.Harvey);
+                ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.White, sIcons[i].getPosition() + new Vector2(0, 60), StringAlignment.Center, i == 0 ? Strings.Hand : Strings.Harvey);
             }
 
             sPads[iSelected].render(DrizzleGame.spriteBatch);

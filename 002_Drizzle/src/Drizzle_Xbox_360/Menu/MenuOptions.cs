@@ -175,7 +175,7 @@ namespace Drizzle_Xbox_360
             Sky.render();
             sBackground.render(DrizzleGame.spriteBatch);
             sTitle.render(DrizzleGame.spriteBatch);
-            ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.SkyBlue, new Vector2(GameHelper.getScreenWidth() / 2, GameHelper.MarginTop + 4), StringAlignment.Centre, true, Strings.Settings);
+            ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.SkyBlue, new Vector2(GameHelper.getScreenWidth() / 2, GameHelper.MarginTop + 4), StringAlignment.Center, true, Strings.Settings);
 
             for (int i = 0; i < btnOptions.Length; i++)
             {

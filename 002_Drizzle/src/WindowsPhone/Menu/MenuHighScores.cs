@@ -45,7 +45,7 @@ namespace Drizzle_Xbox_360
             // Overlay
             sTerrain.initialise(ContentLoader.getTexture("MenuProfileBG"));
 
-            esDisplay.setAlignment(StringAlignment.Centre);
+            esDisplay.setAlignment(StringAlignment.Center);
             esDisplay.initialise(DrizzleGame.sFont, Color.SkyBlue);
 
             mbRetrieving.initialise(ContentLoader.getTexture("MessageBoxError"));
@@ -155,14 +155,14 @@ namespace Drizzle_Xbox_360
             if (iSelectedScores > -1)
             {
                 esDisplay.setText("< " + ((LevelName)iSelectedScores).ToString() + " >");
-                esDisplay.setAlignment(StringAlignment.Centre);
+                esDisplay.setAlignment(StringAlignment.Center);
                 esDisplay.setPosition(sBackground.getPosition().X, sBackground.getPosition().Y + 20f);
                 esDisplay.renderFull(DrizzleGame.spriteBatch);
             }
             else
             {
                 esDisplay.setText(Strings.ScoresOverall);
-                esDisplay.setAlignment(StringAlignment.Centre);
+                esDisplay.setAlignment(StringAlignment.Center);
                 esDisplay.setPosition(sBackground.getPosition().X, sBackground.getPosition().Y + 20f);
                 esDisplay.renderFull(DrizzleGame.spriteBatch);
             }
@@ -170,7 +170,7 @@ namespace Drizzle_Xbox_360
             if (scores.Length == 0)
             {
                 esDisplay.setText(Strings.NoScores);
-                esDisplay.setAlignment(StringAlignment.Centre);
+                esDisplay.setAlignment(StringAlignment.Center);
                 esDisplay.setPosition(sBackground.getPosition().X, sBackground.getPosition().Y + 60f);
                 esDisplay.renderFull(DrizzleGame.spriteBatch);
             }
@@ -179,7 +179,7 @@ namespace Drizzle_Xbox_360
                 for (int i = 0; i < scores.Length; i++)
                 {
                     esDisplay.setText(scores[i].sName + " : " + scores[i].iScore.ToString());
-                    esDisplay.setAlignment(StringAlignment.Centre);
+                    esDisplay.setAlignment(StringAlignment.Center);
                     esDisplay.setPosition(sBackground.getPosition().X, sBackground.getPosition().Y + 60f + (i * esDisplay.getHeight()));
                     esDisplay.renderFull(DrizzleGame.spriteBatch);
                 }

@@ -162,7 +162,7 @@ namespace Drizzle_Xbox_360
 
 			sActionLabel = new ExString();
 			sActionLabel.initialise(DrizzleGame.sFont, Color.SkyBlue);
-			sActionLabel.setAlignment(StringAlignment.Near);
+			sActionLabel.setAlignment(StringAlignment.Left);
 
 			mbHippySpeech.initialise(ContentLoader.getTexture("MenuUpgradeHippySpeechBubble"));
 			mbHippySpeech.setPosition(sHippy.getPosition().X - 50, sHippy.getPosition().Y - 120);
@@ -170,7 +170,7 @@ namespace Drizzle_Xbox_360
 			sContinueLabel = new ExString();
 			sContinueLabel.initialise(DrizzleGame.sLargeFont, Color.White);
 			sContinueLabel.setText(Localization.Strings.StartReturnToMenu);
-			sContinueLabel.setAlignment(StringAlignment.Far);
+			sContinueLabel.setAlignment(StringAlignment.Right);
 			sContinueLabel.setScale(0.5f);
 			sContinueLabel.setPosition(GameHelper.getScreenWidth() - GameHelper.MarginLeft, GameHelper.MarginBottom - sContinueLabel.getHeight());
 
