@@ -363,7 +363,7 @@ namespace Drizzle_Xbox_360
                                             {
                                                 if (playerStates[p] == PlayerSelectionState.ControlSelect)
                                                 {
-                                                    if ((int)GameSettings.playerTypes[p] == 0)
+                                                    if (GameSettings.playerTypes[p] == PlayerType.Hand)
                                                     {
                                                         GameSettings.playerTypes[p] = PlayerType.Harvey;
                                                     }
@@ -438,7 +438,7 @@ namespace Drizzle_Xbox_360
                                                             {
                                                                 if (playerList[j] != null)
                                                                 {
-                                                                    if ((int)GameSettings.playerTypes[j] == (int)PlayerType.Hand)
+                                                                    if (GameSettings.playerTypes[j] == PlayerType.Hand)
                                                                     {
                                                                         iPartyCount1++;
                                                                     }
@@ -994,7 +994,7 @@ namespace Drizzle_Xbox_360
                 if (playerList[i] != null)
                 {
                     ExString.render(DrizzleGame.spriteBatch, DrizzleGame.sFont, Color.SkyBlue, playerPanels[i].getPosition() + new Vector2(playerPanels[i].getWidth() / 2, 40), StringAlignment.Center, true, playerList[i].playerGamer.Gamertag);
-                    if ((int)GameSettings.playerTypes[i] == (int)PlayerType.Hand)
+                    if (GameSettings.playerTypes[i] == PlayerType.Hand)
                     {
                         sHand.setPosition(playerPanels[i].getPosition().X + playerPanels[i].getWidth() / 2, playerPanels[i].getPosition().Y + 80);
                         sHand.render(DrizzleGame.spriteBatch);

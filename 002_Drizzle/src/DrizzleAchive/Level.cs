@@ -444,7 +444,7 @@ namespace Drizzle_Xbox_360
                     {
                         for (int c = 0; c < PlayerController.getPlayerCount(); c++)
                         {
-                            if ((int)GameSettings.playerTypes[c] == (int)PlayerType.Player)
+                            if (GameSettings.playerTypes[c] == PlayerType.Hand)
                             {
                                 if (PlayerController.getPlayer(c).getGrabbedBucket() == a)
                                 {
@@ -854,7 +854,7 @@ namespace Drizzle_Xbox_360
                         PlayerController.getPlayer(a).setGrabbedBucket(-1);
 
                         //award for no dropped missed
-                        if (iNumOfCollectedDrops == iTotalDrops && !PlayerController.getPlayer(a).checkAward(GameAward.NotADrop) && (int)GameSettings.playerTypes[a] == (int)PlayerType.Player)
+                        if (iNumOfCollectedDrops == iTotalDrops && !PlayerController.getPlayer(a).checkAward(GameAward.NotADrop) && GameSettings.playerTypes[a] == PlayerType.Hand)
                             PlayerController.getPlayer(a).giveAward(GameAward.NotADrop);
 
                         if (!PlayerController.getPlayer(a).checkAward(GameAward.Nooby))

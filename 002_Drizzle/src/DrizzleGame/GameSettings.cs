@@ -16,13 +16,5 @@ namespace Drizzle_Xbox_360
         /// How each joined player plays
         /// </summary>
         public static PlayerType[] playerTypes = new PlayerType[4];
-
-        /// <summary>
-        /// Player types by where they play from
-        /// </summary>
-        public static class ePlayerBits
-        {
-            public const PlayerType Local = PlayerType.Hand;
-        }
     }
 }

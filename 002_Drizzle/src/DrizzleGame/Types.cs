@@ -50,7 +50,7 @@ namespace Drizzle_Xbox_360
     /// <summary>
     /// Player input types
     /// </summary>
-    public enum PlayerType { Hand, Harvey, Human = Hand, Player = Hand }
+    public enum PlayerType { Hand, Harvey }
 
     /// <summary>
     /// Robot states

@@ -334,7 +334,7 @@ namespace Drizzle_Xbox_360
                             {
                                 for (int ii = 0; ii < PlayerController.getPlayerCount(); ii++)
                                 {
-                                    if (GameSettings.playerTypes[ii] == GameSettings.ePlayerBits.Local)
+                                    if (GameSettings.playerTypes[ii] == PlayerType.Hand)
                                     {
                                         if (PlayerController.getPlayer(ii).getGrabbedBucket() == i)
                                         {

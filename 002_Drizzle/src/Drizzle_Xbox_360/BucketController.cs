@@ -192,7 +192,7 @@ namespace Drizzle_Xbox_360
                         {
                             PlayerController.getPlayer(p).setGrabbedBucket(-1);
                         }
-                        else if (GameSettings.playerTypes[p] != GameSettings.ePlayerBits.Local && PlayerController.getPlayer(p).getGrabbedBucket() > i)
+                        else if (GameSettings.playerTypes[p] != PlayerType.Hand && PlayerController.getPlayer(p).getGrabbedBucket() > i)
                         {
                             PlayerController.getPlayer(p).setGrabbedBucket(PlayerController.getPlayer(p).getGrabbedBucket() - 1);
                         }
@@ -278,7 +278,7 @@ namespace Drizzle_Xbox_360
 
                 for (int p = 0; p < PlayerController.getPlayerCount(); p++)
                 {
-                    if (GameSettings.playerTypes[p] == GameSettings.ePlayerBits.Local)
+                    if (GameSettings.playerTypes[p] == PlayerType.Hand)
                     {
                         if (PlayerController.getPlayer(p).getGrabbedBucket() != -1 &&
                             PlayerController.getPlayer(p).getGrabbedBucket() != i &&

@@ -193,7 +193,7 @@ namespace Drizzle_Xbox_360
 						{
 							for(int i = 0; i < PlayerController.getPlayerCount(); ++i)
 							{
-								if((PlayerType)GameSettings.playerTypes[i] == PlayerType.Hand)
+								if(GameSettings.playerTypes[i] == PlayerType.Hand)
 								{
 									if(PlayerController.getPlayer(i).getGrabbedBucket() != -1 && PlayerController.getPlayer(i).getGrabbedBucket() != iHoldingBucket && PlayerController.getPlayer(i).getGrabbedBucket() > iHoldingBucket)
                                     {

@@ -129,7 +129,7 @@ namespace Drizzle_Xbox_360
 
             for (int iPlayerID = 0, iHandID = 0; iPlayerID < PlayerController.getPlayerCount() && iHandID < 2; iPlayerID++)
             {
-                if (GameSettings.playerTypes[iPlayerID] == PlayerType.Human)
+                if (GameSettings.playerTypes[iPlayerID] == PlayerType.Hand)
                 {
                     float fDist = Vector2.Distance(sCursor[iHandID].getPosition(), pos);
 
@@ -183,7 +183,7 @@ namespace Drizzle_Xbox_360
                     return;
                 }
 
-                if (GameSettings.playerTypes[iPlayerID] == PlayerType.Human)
+                if (GameSettings.playerTypes[iPlayerID] == PlayerType.Hand)
                 {
 
                     //Constrain the cursors to the screen
@@ -313,7 +313,7 @@ namespace Drizzle_Xbox_360
                     return;
                 }
 
-                if (GameSettings.playerTypes[playerid] == PlayerType.Human)
+                if (GameSettings.playerTypes[playerid] == PlayerType.Hand)
                 {
                     bVisible[handid] = true;
 
