@@ -276,9 +276,9 @@ namespace Drizzle_Xbox_360
                                     {
                                         PlayerController.clear();
                                         PlayerController.add(playerList[0]);
-                                        for (int ttz = 0; ttz < 4; ttz++)
+                                        for (int j = 0; j < 4; j++)
                                         {
-                                            GameSettings.playerTypes[ttz] = PlayerType.Hand;
+                                            GameSettings.playerTypes[j] = PlayerType.Hand;
                                         }
 
 
@@ -432,33 +432,33 @@ namespace Drizzle_Xbox_360
                                                         if (!bShowCoopProfile)
                                                         {
                                                             // Check for amount of 1's and 2's
-                                                            int iPartyCount1 = 0;
-                                                            int iPartyCount2 = 0;
+                                                            int iHandCount = 0;
+                                                            int iHarveyCount = 0;
                                                             for (int j = 0; j < playerList.Length; j++)
                                                             {
                                                                 if (playerList[j] != null)
                                                                 {
                                                                     if (GameSettings.playerTypes[j] == PlayerType.Hand)
                                                                     {
-                                                                        iPartyCount1++;
+                                                                        iHandCount++;
                                                                     }
                                                                     else
                                                                     {
-                                                                        iPartyCount2++;
+                                                                        iHarveyCount++;
                                                                     }
                                                                 }
                                                             }
 
                                                             string partyError = "";
-                                                            if (iPartyCount1 == 0)
+                                                            if (iHandCount == 0)
                                                             {
                                                                 partyError += Strings.ProfileWarning;
                                                             }
-                                                            else if (iPartyCount1 > 2)
+                                                            else if (iHandCount > 2)
                                                             {
                                                                 partyError += Strings.ProfileWarning2;
                                                             }
-                                                            if (iPartyCount2 > 2)
+                                                            if (iHarveyCount > 2)
                                                             {
                                                                 partyError += Strings.ProfileWarning3;
                                                             }
@@ -501,11 +501,11 @@ namespace Drizzle_Xbox_360
 
                                                         PlayerController.clear();
 
-                                                        for (int ttz = 0; ttz < playerList.Length; ttz++)
+                                                        for (int j = 0; j < playerList.Length; j++)
                                                         {
-                                                            if (playerList[ttz] != null)
+                                                            if (playerList[j] != null)
                                                             {
-                                                                PlayerController.add(playerList[ttz]);
+                                                                PlayerController.add(playerList[j]);
                                                             }
                                                         }
 

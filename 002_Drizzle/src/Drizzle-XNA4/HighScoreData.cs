@@ -11,11 +11,11 @@ namespace Drizzle_Xbox_360
 
         public void sort()
         {
-            bool acts = true;
+            bool swapped = true;
 
-            while(acts)
+            while(swapped)
             {
-                acts = false;
+                swapped = false;
                 for (int i = 1; i < scoreList.Count; i++)
                 {
                     if (scoreList[i].iScore > scoreList[i - 1].iScore)
@@ -26,7 +26,7 @@ namespace Drizzle_Xbox_360
                         scoreList[i - 1].iScore = scoreList[i].iScore;
                         scoreList[i - 1].sName = scoreList[i].sName;
                         scoreList[i] = temp;
-                        acts = true;
+                        swapped = true;
                     }
                 }
             }

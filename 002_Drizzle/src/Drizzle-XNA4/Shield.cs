@@ -82,13 +82,13 @@ namespace Drizzle_Xbox_360
             DrizzleGame.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, null, null, null, eDisplaceShader);
             GameHelper.getDevice().Textures[1] = tDisplacement;
 
-            Vector4 shader = Color.White.ToVector4();
-            shader.W = (float)iCurrentHealth / (float)iMaxHealth;
+            Vector4 colour = Color.White.ToVector4();
+            colour.W = (float)iCurrentHealth / (float)iMaxHealth;
 
             DrizzleGame.spriteBatch.Draw(tBackground,
                 new Rectangle((int)(vPosition.X - tBackground.Width / 2),
                     (int)(vPosition.Y - tBackground.Height),
-                    tBackground.Width, tBackground.Height), new Color(shader));
+                    tBackground.Width, tBackground.Height), new Color(colour));
 
             DrizzleGame.spriteBatch.End();
         }

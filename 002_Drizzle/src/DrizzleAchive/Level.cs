@@ -94,8 +94,8 @@ namespace Drizzle_Xbox_360
             ecoDisplay = new EcoBar();
         }
 
-        Vector2 tempFactoryOffset1 = Vector2.Zero;
-        Vector2 tempFactoryOffset2 = Vector2.Zero;
+        Vector2 factoryLeftOffset = Vector2.Zero;
+        Vector2 factoryRightOffset = Vector2.Zero;
         public void loadLevel(int levelindex)
         {
             //load level into level class
@@ -203,28 +203,28 @@ namespace Drizzle_Xbox_360
             switch (levelindex)
             {
                 case 1:
-                    tempFactoryOffset1 = new Vector2(177, 8);
-                    tempFactoryOffset2 = new Vector2(221, 30);
+                    factoryLeftOffset = new Vector2(177, 8);
+                    factoryRightOffset = new Vector2(221, 30);
                     break;
                 case 2:
-                    tempFactoryOffset1 = new Vector2(177, 8);
-                    tempFactoryOffset2 = new Vector2(221, 30);
+                    factoryLeftOffset = new Vector2(177, 8);
+                    factoryRightOffset = new Vector2(221, 30);
                     break;
                 case 3:
-                    tempFactoryOffset1 = new Vector2(25, 8);
-                    tempFactoryOffset2 = new Vector2(70, 30);
+                    factoryLeftOffset = new Vector2(25, 8);
+                    factoryRightOffset = new Vector2(70, 30);
                     break;
                 case 4:
-                    tempFactoryOffset1 = new Vector2(177, 8);
-                    tempFactoryOffset2 = new Vector2(221, 30);
+                    factoryLeftOffset = new Vector2(177, 8);
+                    factoryRightOffset = new Vector2(221, 30);
                     break;
                 case 5:
-                    tempFactoryOffset1 = new Vector2(177, 8);
-                    tempFactoryOffset2 = new Vector2(221, 30);
+                    factoryLeftOffset = new Vector2(177, 8);
+                    factoryRightOffset = new Vector2(221, 30);
                     break;
                 case 6:
-                    tempFactoryOffset1 = new Vector2(74, 72);
-                    tempFactoryOffset2 = new Vector2(174, 125);
+                    factoryLeftOffset = new Vector2(74, 72);
+                    factoryRightOffset = new Vector2(174, 125);
                     break;
             }
             for (int a = 0; a < lData.animalList.Count; a++)
@@ -439,7 +439,7 @@ namespace Drizzle_Xbox_360
                 Bucket b = BucketController.getBucket(a);
                 if (!b.getEvilRobotGrabbed())
                 {
-                    bool globeCheck = false;
+                    bool handHolding = false;
                     if (!b.getRobotGrabbed())
                     {
                         for (int c = 0; c < PlayerController.getPlayerCount(); c++)
@@ -448,7 +448,7 @@ namespace Drizzle_Xbox_360
                             {
                                 if (PlayerController.getPlayer(c).getGrabbedBucket() == a)
                                 {
-                                    globeCheck = true;
+                                    handHolding = true;
                                     break;
                                 }
                             }
@@ -458,7 +458,7 @@ namespace Drizzle_Xbox_360
                     //deposit checks
                     {
                         #region Blue
-                        if (b.checkBoundCollision(sBlueDeposit) && !globeCheck)
+                        if (b.checkBoundCollision(sBlueDeposit) && !handHolding)
                         {
                             if ((b.getRobotGrabbed() && b.getBucketColour() == CloudColour.Blue) || !b.getRobotGrabbed())
                             {
@@ -515,7 +515,7 @@ namespace Drizzle_Xbox_360
                         }
                         #endregion
                         #region Green
-                        if (b.checkBoundCollision(sGreenDeposit) && !globeCheck)
+                        if (b.checkBoundCollision(sGreenDeposit) && !handHolding)
                         {
                             if ((b.getRobotGrabbed() && b.getBucketColour() == CloudColour.Green) || !b.getRobotGrabbed())
                             {
@@ -572,7 +572,7 @@ namespace Drizzle_Xbox_360
                         }
                         #endregion
                         #region Yellow
-                        if (b.checkBoundCollision(sYellowDeposit) && !globeCheck)
+                        if (b.checkBoundCollision(sYellowDeposit) && !handHolding)
                         {
                             if ((b.getRobotGrabbed() && b.getBucketColour() == CloudColour.Yellow) || !b.getRobotGrabbed())
                             {
@@ -629,7 +629,7 @@ namespace Drizzle_Xbox_360
                         }
                         #endregion
                         #region Red
-                        if (b.checkBoundCollision(sRedDeposit) && !globeCheck)
+                        if (b.checkBoundCollision(sRedDeposit) && !handHolding)
                         {
                             if ((b.getRobotGrabbed() && b.getBucketColour() == CloudColour.Red) || !b.getRobotGrabbed())
                             {
@@ -967,8 +967,8 @@ namespace Drizzle_Xbox_360
                 if (fEmitTimer >= fEmitDelay)
                 {
                     fEmitTimer = 0;
-                    factoryLeft.AddParticles(sFactory.getPosition() + tempFactoryOffset1);
-                    factoryRight.AddParticles(sFactory.getPosition() + tempFactoryOffset2);
+                    factoryLeft.AddParticles(sFactory.getPosition() + factoryLeftOffset);
+                    factoryRight.AddParticles(sFactory.getPosition() + factoryRightOffset);
                 }
 
                 factoryLeft.Update(time);

@@ -177,7 +177,7 @@ namespace Drizzle_Xbox_360
         //updates our bucket list
         public static void update(Microsoft.Xna.Framework.GameTime time)
         {
-            float fMax = (float)time.ElapsedGameTime.TotalSeconds;
+            float fElapsed = (float)time.ElapsedGameTime.TotalSeconds;
             
             for (int i = 0; i < bucketList.Count; i++)
             {
@@ -215,7 +215,7 @@ namespace Drizzle_Xbox_360
                 }
                 else
                 {
-                    bucketList[i].update(fMax);
+                    bucketList[i].update(fElapsed);
 
                     bool bBeingGrabbed = false;
                     for (int ii = 0; ii < PlayerController.getPlayerCount(); ii++)

@@ -201,21 +201,21 @@ namespace Drizzle_Xbox_360
 
 			int iIconOffset = ( GameHelper.MarginRight - GameHelper.MarginLeft ) / sLevelIcons.Length;
 
-			bool[] bLevelsLocked;
+			bool[] bLevelUnlocked;
 			if ( GameMenu.bSinglePlayer )
 			{
 				grades = PlayerController.getPlayer( 0 ).getCareerData().sLevelGrades;
-				bLevelsLocked = PlayerController.getPlayer( 0 ).getCareerData().bLevelUnlocked;
+				bLevelUnlocked = PlayerController.getPlayer( 0 ).getCareerData().bLevelUnlocked;
 			}
 			else
 			{
 				grades = PlayerController.getPlayer( 0 ).getCoopData().sLevelGrades;
-				bLevelsLocked = PlayerController.getPlayer( 0 ).getCoopData().bLevelUnlocked;
+				bLevelUnlocked = PlayerController.getPlayer( 0 ).getCoopData().bLevelUnlocked;
 			}
 
 			for ( int i = 0; i < sLevelIcons.Length; i++ )
 			{
-				if ( bLevelsLocked[ i + 1 ] )
+				if ( bLevelUnlocked[ i + 1 ] )
 				{
 					sLevelIcons[ i ] = new Sprite();
 					sLevelIcons[ i ].initialise( ContentLoader.getTexture( "MenuStory" + ( (LevelName)( i + 1 ) ) + "Icon" ) );
@@ -340,24 +340,24 @@ namespace Drizzle_Xbox_360
 			fInputTimer += (float)time.ElapsedGameTime.TotalSeconds;
 			sLevelHighlight.setPosition( sLevelIcons[ GameSettings.iSelectedLevel - 1 ].getPosition() );
 
-			string[] sLevelGrade;
+			string[] sLevelGrades;
 			bool[] bLevelUnlocked;
 
 			bool bNewUnlocks = false;
 			if ( GameMenu.bSinglePlayer )
 			{
-				sLevelGrade = PlayerController.getPlayer( 0 ).getCareerData().sLevelGrades;
+				sLevelGrades = PlayerController.getPlayer( 0 ).getCareerData().sLevelGrades;
 				bLevelUnlocked = PlayerController.getPlayer( 0 ).getCareerData().bLevelUnlocked;
 			}
 			else
 			{
-				sLevelGrade = PlayerController.getPlayer( 0 ).getCoopData().sLevelGrades;
+				sLevelGrades = PlayerController.getPlayer( 0 ).getCoopData().sLevelGrades;
 				bLevelUnlocked = PlayerController.getPlayer( 0 ).getCoopData().bLevelUnlocked;
 			}
 
 			for ( int i = 1; i < sLevelIcons.Length; i++ )
 			{
-				if ( sLevelGrade[ i ] == "B" || sLevelGrade[ i ] == "A" )
+				if ( sLevelGrades[ i ] == "B" || sLevelGrades[ i ] == "A" )
 				{
 					if ( !bLevelUnlocked[ i + 1 ] )
 					{
@@ -380,14 +380,14 @@ namespace Drizzle_Xbox_360
 			if ( bNewUnlocks )
 			{
 				float fOverallGrade = 0;
-				float[] grade = new float[ sLevelGrade.Length - 1 ];
+				float[] grade = new float[ sLevelGrades.Length - 1 ];
 
 				for ( int i = 0; i < grade.Length; fOverallGrade += grade[ i ], i++ )
 				{
 					grade[ i ] = 0;
-					if ( !String.IsNullOrEmpty( sLevelGrade[ i + 1 ] ) )
+					if ( !String.IsNullOrEmpty( sLevelGrades[ i + 1 ] ) )
 					{
-						switch ( sLevelGrade[ i + 1 ] )
+						switch ( sLevelGrades[ i + 1 ] )
 						{
 							case "A":
 								grade[ i ] = 1;
@@ -674,15 +674,15 @@ namespace Drizzle_Xbox_360
 								sLevelPreview.initialise( ContentLoader.getTexture( "MenuStory" + ( (LevelName)GameSettings.iSelectedLevel ).ToString() + "Preview" ) );
 
 								bool bLevelUnlocked = false;
-								string sLevelGrade;
+								string sGrade;
 								if ( GameMenu.bSinglePlayer )
 								{
-									sLevelGrade = PlayerController.getPlayer( 0 ).getCareerData().sLevelGrades[ GameSettings.iSelectedLevel ];
+									sGrade = PlayerController.getPlayer( 0 ).getCareerData().sLevelGrades[ GameSettings.iSelectedLevel ];
 									bLevelUnlocked = PlayerController.getPlayer( 0 ).getCareerData().bLevelUnlocked[ GameSettings.iSelectedLevel ];
 								}
 								else
 								{
-									sLevelGrade = PlayerController.getPlayer( 0 ).getCoopData().sLevelGrades[ GameSettings.iSelectedLevel ];
+									sGrade = PlayerController.getPlayer( 0 ).getCoopData().sLevelGrades[ GameSettings.iSelectedLevel ];
 									bLevelUnlocked = PlayerController.getPlayer( 0 ).getCoopData().bLevelUnlocked[ GameSettings.iSelectedLevel ];
 								}
 
@@ -696,7 +696,7 @@ namespace Drizzle_Xbox_360
 									mbLevelUnlock.hide();
 								}
 
-								switch ( sLevelGrade )
+								switch ( sGrade )
 								{
 									case "A":
 										this.sLevelGrade.initialise( ContentLoader.getTexture( "GradeA" ) );

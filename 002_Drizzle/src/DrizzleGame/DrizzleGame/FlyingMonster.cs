@@ -186,10 +186,10 @@ namespace Drizzle_Xbox_360
 				// Update grabbed bucket position
 				if(iHoldingBucket != -1)
 				{
-					Bucket background = BucketController.getBucket(iHoldingBucket);
-					if(background != null)
+					Bucket bucket = BucketController.getBucket(iHoldingBucket);
+					if(bucket != null)
 					{
-						if(background.getPosition().X < -200.0f || background.getPosition().X > GameHelper.getScreenWidth() + 200.0f)
+						if(bucket.getPosition().X < -200.0f || bucket.getPosition().X > GameHelper.getScreenWidth() + 200.0f)
 						{
 							for(int i = 0; i < PlayerController.getPlayerCount(); ++i)
 							{

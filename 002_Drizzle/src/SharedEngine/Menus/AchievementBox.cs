@@ -24,7 +24,7 @@ namespace Drizzle_Xbox_360
 
         private Vector2 vPosition;
 
-        private float vEndHeight;
+        private float fEndHeight;
 
         private enum FadeState
         {
@@ -186,9 +186,9 @@ namespace Drizzle_Xbox_360
 
         public void move(float height)
         {
-            vEndHeight = height;
+            fEndHeight = height;
 
-            if (vEndHeight > vPosition.Y)
+            if (fEndHeight > vPosition.Y)
             {
                 moveState = MoveState.moveDown;
             }
@@ -210,26 +210,26 @@ namespace Drizzle_Xbox_360
                 switch (moveState)
                 {
                     case MoveState.moveUp:
-                        if (vEndHeight < vPosition.Y)
+                        if (fEndHeight < vPosition.Y)
                         {
                             vPosition.Y -= 100 * fElapsed;
                         }
-                        if (vEndHeight >= vPosition.Y)
+                        if (fEndHeight >= vPosition.Y)
                         {
-                            vPosition.Y = vEndHeight;
+                            vPosition.Y = fEndHeight;
                             moveState = MoveState.idle;
                         }
                         break;
 
                     case MoveState.moveDown:
-                        if (vEndHeight > vPosition.Y)
+                        if (fEndHeight > vPosition.Y)
                         {
                             vPosition.Y += 400 * fElapsed;
                         }
 
-                        if (vEndHeight <= vPosition.Y)
+                        if (fEndHeight <= vPosition.Y)
                         {
-                            vPosition.Y = vEndHeight;
+                            vPosition.Y = fEndHeight;
                             moveState = MoveState.idle;
                         }
                         break;

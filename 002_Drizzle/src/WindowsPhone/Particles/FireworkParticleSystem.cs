@@ -31,11 +31,11 @@ namespace Drizzle_Xbox_360
 
         protected override Vector2 PickRandomDirection()
         {
-            float a = SynoRel.Rand.NextFloat(MathHelper.ToRadians(0f), MathHelper.ToRadians(360f));
-            Vector2 b = Vector2.Zero;
-            b.X = (float)Math.Cos((double)a);
-            b.Y = -((float)Math.Sin((double)a));
-            return b;
+            float angle = SynoRel.Rand.NextFloat(MathHelper.ToRadians(0f), MathHelper.ToRadians(360f));
+            Vector2 dir = Vector2.Zero;
+            dir.X = (float)Math.Cos(angle);
+            dir.Y = -((float)Math.Sin(angle));
+            return dir;
         }
     }
 }

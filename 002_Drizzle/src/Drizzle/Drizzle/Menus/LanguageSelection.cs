@@ -30,18 +30,18 @@ namespace Drizzle_Xbox_360
 
             for (int i = 0; i < lLanguages.Count; i++)
             {
-                Sprite temp = new Sprite();
-                temp.initialise(GameHelper.getContentManager().Load<Texture2D>("Sprites\\Flags\\" + lLanguages[i]));
+                Sprite sFlag = new Sprite();
+                sFlag.initialise(GameHelper.getContentManager().Load<Texture2D>("Sprites\\Flags\\" + lLanguages[i]));
 
-                lFlags.Add(temp);
+                lFlags.Add(sFlag);
 
                 lCulures.Add(CultureInfo.GetCultureInfo(lLanguages[i]));
 
-                ExString temp1 = new ExString();
-                temp1.initialise(DrizzleGame.sFont, Color.White);
-                temp1.setText(lCulures[lCulures.Count - 1].NativeName);
+                ExString esName = new ExString();
+                esName.initialise(DrizzleGame.sFont, Color.White);
+                esName.setText(lCulures[lCulures.Count - 1].NativeName);
 
-                lLangName.Add(temp1);
+                lLangName.Add(esName);
             }
 
             float fMaxString = lLangName[0].getSize().X;

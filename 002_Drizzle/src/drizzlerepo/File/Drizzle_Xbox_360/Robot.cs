@@ -211,13 +211,13 @@ namespace Drizzle_Xbox_360
 
             for (int i = 0; i < TreeController.getMaxCount(); i++)
             {
-                Tree temp = TreeController.getTree(i);
+                Tree tree = TreeController.getTree(i);
 
-                if (temp != null)
+                if (tree != null)
                 {
-                    if (temp.checkBoundCollision(sRobot))
+                    if (tree.checkBoundCollision(sRobot))
                     {
-                        if (temp.getPosition().X > sRobot.getPosition().X)
+                        if (tree.getPosition().X > sRobot.getPosition().X)
                         {
                             if (!bMovingLeft)
                             {
@@ -1171,22 +1171,22 @@ namespace Drizzle_Xbox_360
                 {
                     if (TreeController.getTree(i) != null)
                     {
-                        float fTemp = 0;
+                        float fPriority = 0;
                         // How close?
                         float fDistance = Vector2.Distance(TreeController.getTree(i).getPosition(), sRobot.getPosition());
-                        fTemp += (1 - Util.fuzzy(fDistance, 0, GameHelper.getScreenWidth())) * distanceMultiplyer;
+                        fPriority += (1 - Util.fuzzy(fDistance, 0, GameHelper.getScreenWidth())) * distanceMultiplyer;
 
                         if (TreeController.getTree(i).getGrowthStage() < TreeController.getTree(i).getTotalGrowthStages())
                         {
                             // How healthy?
                             float fHealth = (float)TreeController.getTree(i).getHealth();
                             float fMaxHealth = (float)TreeController.getTree(i).getMaxHealth();
-                            fTemp += (1 - Util.fuzzy(fHealth, 0, fMaxHealth)) * healthMultiplyer;
+                            fPriority += (1 - Util.fuzzy(fHealth, 0, fMaxHealth)) * healthMultiplyer;
                         }
 
-                        if (fTemp > fBest)
+                        if (fPriority > fBest)
                         {
-                            fBest = fTemp;
+                            fBest = fPriority;
                             iWaterTarget = i;
                         }
                     }
@@ -1215,18 +1215,18 @@ namespace Drizzle_Xbox_360
                         {
                             if (TreeController.getTree(i).getGrowthStage() == TreeController.getTree(i).getTotalGrowthStages())
                             {
-                                float fTemp = 0;
+                                float fPriority = 0;
                                 // How close?
                                 float fDistance = Vector2.Distance(TreeController.getTree(i).getPosition(), sRobot.getPosition());
-                                fTemp += (1 - Util.fuzzy(fDistance, 0, GameHelper.getScreenWidth())) * distanceMultiplyer;
+                                fPriority += (1 - Util.fuzzy(fDistance, 0, GameHelper.getScreenWidth())) * distanceMultiplyer;
 
                                 float fHealth = (float)TreeController.getTree(i).getHealth();
                                 float fMaxHealth = (float)TreeController.getTree(i).getMaxHealth();
-                                fTemp += Util.fuzzy(fHealth, 0, fMaxHealth) * healthMultiplyer;
+                                fPriority += Util.fuzzy(fHealth, 0, fMaxHealth) * healthMultiplyer;
 
-                                if (fTemp > fBest)
+                                if (fPriority > fBest)
                                 {
-                                    fBest = fTemp;
+                                    fBest = fPriority;
                                     iShealdTarget = i;
                                 }
                             }
