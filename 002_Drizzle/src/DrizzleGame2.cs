@@ -819,8 +819,8 @@ namespace Drizzle_Xbox_360
             mbSignInError = new MessageBox();
             mbSignInError.initialise(SynoRel.ContentLoader.getTexture("MessageBoxError"));
             mbSignInError.setText("Signed in profiles have changed. \nYou will now be returned to the menu.", "", "{a} Return To Menu");
-            mbSignInError.setPosition((float)(SynoRel.GameHelper.getScreenWidth() / 2 - mbSignInError.getWidth() / 2),
-                (float)(SynoRel.GameHelper.getScreenHeight() / 2 - mbSignInError.getHeight() / 2));
+            mbSignInError.setPosition(SynoRel.GameHelper.getScreenWidth() / 2 - mbSignInError.getWidth() / 2,
+                SynoRel.GameHelper.getScreenHeight() / 2 - mbSignInError.getHeight() / 2);
 
             mbDeviceError = new MessageBox();
             mbDeviceError.initialise(SynoRel.ContentLoader.getTexture("MessageBoxError"));
@@ -907,24 +907,24 @@ namespace Drizzle_Xbox_360
         public static void showDeviceDisconnected()
         {
             mbDeviceError.setText(Localization.Strings.DeviceDisconnected, "", Localization.Strings.AContinue);
-            mbDeviceError.setPosition((float)(SynoRel.GameHelper.getScreenWidth() / 2 - mbDeviceError.getWidth() / 2),
-               (float)(SynoRel.GameHelper.getScreenHeight() / 2 - mbDeviceError.getHeight() / 2));
+            mbDeviceError.setPosition(SynoRel.GameHelper.getScreenWidth() / 2 - mbDeviceError.getWidth() / 2,
+               SynoRel.GameHelper.getScreenHeight() / 2 - mbDeviceError.getHeight() / 2);
             mbDeviceError.show();
         }
 
         public static void showProfileLoadFail()
         {
             mbDeviceError.setText(Localization.Strings.ProfileLoadError, "", Localization.Strings.AContinue);
-            mbDeviceError.setPosition((float)(SynoRel.GameHelper.getScreenWidth() / 2 - mbDeviceError.getWidth() / 2),
-               (float)(SynoRel.GameHelper.getScreenHeight() / 2 - mbDeviceError.getHeight() / 2));
+            mbDeviceError.setPosition(SynoRel.GameHelper.getScreenWidth() / 2 - mbDeviceError.getWidth() / 2,
+               SynoRel.GameHelper.getScreenHeight() / 2 - mbDeviceError.getHeight() / 2);
             mbDeviceError.show();
         }
 
         public static void showProfileSaveFail()
         {
             mbDeviceError.setText(Localization.Strings.ProfileSaveError, "", Localization.Strings.AContinue);
-            mbDeviceError.setPosition((float)(SynoRel.GameHelper.getScreenWidth() / 2 - mbDeviceError.getWidth() / 2),
-               (float)(SynoRel.GameHelper.getScreenHeight() / 2 - mbDeviceError.getHeight() / 2));
+            mbDeviceError.setPosition(SynoRel.GameHelper.getScreenWidth() / 2 - mbDeviceError.getWidth() / 2,
+               SynoRel.GameHelper.getScreenHeight() / 2 - mbDeviceError.getHeight() / 2);
             mbDeviceError.show();
         }
     }

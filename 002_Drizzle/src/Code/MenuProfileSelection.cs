@@ -68,14 +68,14 @@ namespace Drizzle_Xbox_360
             sLeftLabel.setAlignment(StringAlignment.Left);
             sLeftLabel.setText(Strings.BCancel);
             sLeftLabel.setScale(0.5f);
-            sLeftLabel.setPosition((float)GameHelper.MarginLeft, GameHelper.MarginBottom - sLeftLabel.getHeight());
+            sLeftLabel.setPosition(GameHelper.MarginLeft, GameHelper.MarginBottom - sLeftLabel.getHeight());
 
             sRightLabel = new ExString();
             sRightLabel.initialise(DrizzleGame.sLargeFont, Color.White);
             sRightLabel.setAlignment(StringAlignment.Right);
             sRightLabel.setText(Strings.ProfileStartContinue);
             sRightLabel.setScale(0.5f);
-            sRightLabel.setPosition((float)GameHelper.MarginRight, GameHelper.MarginBottom - sRightLabel.getHeight());
+            sRightLabel.setPosition(GameHelper.MarginRight, GameHelper.MarginBottom - sRightLabel.getHeight());
 
             for (int i = 0; i < playerPanels.Length; i++)
             {

@@ -74,7 +74,7 @@ namespace Drizzle_Xbox_360
 
             sHarvy = new AnimatedSprite();
             sHarvy.initialise(ContentLoader.getExTexture("RobotHarvey"), false, 0.08f);
-            sHarvy.setPivot(new Vector2((float)(sHarvy.getWidth() / 2), sHarvy.getHeight()));
+            sHarvy.setPivot(new Vector2(sHarvy.getWidth() / 2, sHarvy.getHeight()));
             sHarvy.addAnimation("Walk", 0, 7, 0.08f, true, false);
             sHarvy.setCurrentAnimation("Walk");
             sHarvy.play();

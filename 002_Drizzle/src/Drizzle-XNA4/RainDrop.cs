@@ -64,7 +64,7 @@ namespace Drizzle_Xbox_360
 					PlayerController.modifyEcoDeductions(20);
 					ScoreController.addScore(
 						new Vector2(vPosition.X, vPosition.Y),
-						(int)-20, true);
+						-20, true);
 				}
             } else bDead = true;
         }

@@ -117,9 +117,7 @@ namespace Drizzle_Xbox_360
         //adds a bucket to the list - this is called when the player releases the trigger to spawn the bucket where the water bowser was.
         public static void add(Vector2 pos, CloudColour colour, int owner)
         {
-            int iSpawnCost = 0;
-            
-            iSpawnCost = 1;
+            int iSpawnCost = 1;
 
             //first check we're not going to go over our limit!
             if (iCurrentValue + iSpawnCost <= iValueLimit)

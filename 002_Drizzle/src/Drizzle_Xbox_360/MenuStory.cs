@@ -156,7 +156,7 @@ namespace Drizzle_Xbox_360
 			sBackLabel.setText( Strings.BBack );
 			sBackLabel.setScale( 0.5f );
 			sBackLabel.setAlignment( StringAlignment.Left );
-			sBackLabel.setPosition( (float)GameHelper.MarginLeft, GameHelper.MarginBottom - sBackLabel.getHeight() );
+			sBackLabel.setPosition( GameHelper.MarginLeft, GameHelper.MarginBottom - sBackLabel.getHeight() );
 
 			// Initialise the continue label.
 			sContinueLabel.initialise( DrizzleGame.sLargeFont, Color.SkyBlue );
@@ -313,7 +313,7 @@ namespace Drizzle_Xbox_360
 
 			// Warm the particles.
 			for ( int i = 0; i < 20; i++ )
-			ParticleManager.update( 0.016666668f );
+			ParticleManager.update( 1f / 60f );
 		}
 		#endregion
 

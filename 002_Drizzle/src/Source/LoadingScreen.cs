@@ -78,7 +78,7 @@ namespace Drizzle_Xbox_360
                 sCog2.render(DrizzleGame.spriteBatch);
 
                 percent.setText(String.Format(Localization.Strings.LoadPercent, ((int)(ContentLoader.totalLoadedPercent() * 100.0f)).ToString()));
-                percent.setPosition((float)(GameHelper.getScreenWidth() / 2), (float)(GameHelper.getScreenHeight() / 2 + 20));
+                percent.setPosition(GameHelper.getScreenWidth() / 2, GameHelper.getScreenHeight() / 2 + 20);
                 percent.renderFull(DrizzleGame.spriteBatch);
             }
         }

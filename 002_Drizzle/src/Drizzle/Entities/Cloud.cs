@@ -124,7 +124,7 @@ namespace Drizzle_Xbox_360
 
         public Rectangle getExtendedBoundingBox()
         {
-            return new Rectangle(sBackground.getBoundingBox().X, sBackground.getBoundingBox().Y, sBackground.getBoundingBox().Width, (int)(sBackground.getBoundingBox().Height * 2));
+            return new Rectangle(sBackground.getBoundingBox().X, sBackground.getBoundingBox().Y, sBackground.getBoundingBox().Width, sBackground.getBoundingBox().Height * 2);
         }
 
         #endregion

@@ -49,8 +49,7 @@ namespace Drizzle_Xbox_360
 
         protected override Vector2 PickRandomDirection()
         {
-            Vector2 direction = new Vector2(0f, -1);
-            return direction;
+            return new Vector2(0f, -1);
         }
     }
 }

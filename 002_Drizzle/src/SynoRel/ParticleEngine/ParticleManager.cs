@@ -189,8 +189,7 @@ namespace Drizzle_Xbox_360
         static Rectangle getTitleSafeArea(GraphicsDevice graphics, float percent)
         {
             Rectangle rect;
-            Viewport viewport = graphics.Viewport;
-            rect = new Rectangle(viewport.X, graphics.Viewport.Y, graphics.Viewport.Width, graphics.Viewport.Height);
+            rect = new Rectangle(graphics.Viewport.X, graphics.Viewport.Y, graphics.Viewport.Width, graphics.Viewport.Height);
 
             float border = (1 - percent) / 2;
 
@@ -348,7 +347,6 @@ namespace Drizzle_Xbox_360
 
             Vector3 color = Vector3.Lerp(Color.White.ToVector3(), new Vector3(.3f, .3f, .3f), 
                 MathHelper.Clamp(Rand.NextFloat(emitModifyer - 0.1f, emitModifyer + 0.1f), 0.0f, 1.0f));
-            settings.DisplayColoursInOrder = true;
 
             settings.Colours = new Color[] {
                 new Color(color), new Color(color), new Color(color), new Color(color), 

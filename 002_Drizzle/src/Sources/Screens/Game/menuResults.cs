@@ -333,9 +333,9 @@ namespace Drizzle_Xbox_360
                 {
                     fireworkEmitDelay -= 0.1f;
                     Vector2 fireworkPosition = Rand.NextVector2(new Vector2(GameHelper.MarginLeft, GameHelper.MarginTop), new Vector2(GameHelper.MarginRight, GameHelper.MarginBottom));
-                    fireworks[Rand.Next(0, 12)].AddParticles(fireworkPosition);
-                    fireworks[Rand.Next(0, 12)].AddParticles(fireworkPosition);
-                    fireworks[Rand.Next(0, 12)].AddParticles(fireworkPosition);
+                    fireworks[Rand.Next(0, fireworks.Length)].AddParticles(fireworkPosition);
+                    fireworks[Rand.Next(0, fireworks.Length)].AddParticles(fireworkPosition);
+                    fireworks[Rand.Next(0, fireworks.Length)].AddParticles(fireworkPosition);
                 }
             }
 

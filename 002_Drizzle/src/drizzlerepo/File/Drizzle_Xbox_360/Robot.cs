@@ -1179,8 +1179,8 @@ namespace Drizzle_Xbox_360
                         if (TreeController.getTree(i).getGrowthStage() < TreeController.getTree(i).getTotalGrowthStages())
                         {
                             // How healthy?
-                            float fHealth = (float)TreeController.getTree(i).getHealth();
-                            float fMaxHealth = (float)TreeController.getTree(i).getMaxHealth();
+                            float fHealth = TreeController.getTree(i).getHealth();
+                            float fMaxHealth = TreeController.getTree(i).getMaxHealth();
                             fPriority += (1 - Util.fuzzy(fHealth, 0, fMaxHealth)) * healthMultiplyer;
                         }
 
@@ -1220,8 +1220,8 @@ namespace Drizzle_Xbox_360
                                 float fDistance = Vector2.Distance(TreeController.getTree(i).getPosition(), sRobot.getPosition());
                                 fPriority += (1 - Util.fuzzy(fDistance, 0, GameHelper.getScreenWidth())) * distanceMultiplyer;
 
-                                float fHealth = (float)TreeController.getTree(i).getHealth();
-                                float fMaxHealth = (float)TreeController.getTree(i).getMaxHealth();
+                                float fHealth = TreeController.getTree(i).getHealth();
+                                float fMaxHealth = TreeController.getTree(i).getMaxHealth();
                                 fPriority += Util.fuzzy(fHealth, 0, fMaxHealth) * healthMultiplyer;
 
                                 if (fPriority > fBest)
