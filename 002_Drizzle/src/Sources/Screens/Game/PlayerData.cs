@@ -64,20 +64,13 @@ namespace Drizzle_Xbox_360
 
         public CareerData()
         {
-            bLevelUnlocked[0] = true;
-            //Tutorial
-            bLevelUnlocked[1] = true;
-            //Level 1
-            bLevelUnlocked[2] = false;
-            //Level 2
-            bLevelUnlocked[3] = false;
-            //Level 3
-            bLevelUnlocked[4] = false;
-            //Level 4
-            bLevelUnlocked[5] = false;
-            //Level 5
-            bLevelUnlocked[6] = false;
-            //Final
+            bLevelUnlocked[0] = true; //Tutorial
+            bLevelUnlocked[1] = true; //Level 1
+            bLevelUnlocked[2] = false; //Level 2
+            bLevelUnlocked[3] = false; //Level 3
+            bLevelUnlocked[4] = false; //Level 4
+            bLevelUnlocked[5] = false; //Level 5
+            bLevelUnlocked[6] = false; //Final
         }
     }
     public class CoopData
@@ -103,20 +96,13 @@ namespace Drizzle_Xbox_360
 
         public CoopData()
         {
-            bLevelUnlocked[0] = true;
-            //Tutorial
-            bLevelUnlocked[1] = true;
-            //Level 1
-            bLevelUnlocked[2] = false;
-            //Level 2
-            bLevelUnlocked[3] = false;
-            //Level 3
-            bLevelUnlocked[4] = false;
-            //Level 4
-            bLevelUnlocked[5] = false;
-            //Level 5
-            bLevelUnlocked[6] = false;
-            //Final
+            bLevelUnlocked[0] = true; //Tutorial
+            bLevelUnlocked[1] = true; //Level 1
+            bLevelUnlocked[2] = false; //Level 2
+            bLevelUnlocked[3] = false; //Level 3
+            bLevelUnlocked[4] = false; //Level 4
+            bLevelUnlocked[5] = false; //Level 5
+            bLevelUnlocked[6] = false; //Final
         }
     }
     public class PlayerData
