@@ -140,7 +140,7 @@ namespace SynoRel
         {
             int numberLoaded = (textures.Count + models.Count + shaders.Count + xmls.Count + exTextures.Count);
             int totalObjects = (textureID.Count + modelID.Count + shaderID.Count + xmlID.Count + exTextureID.Count);
-            return ((float)numberLoaded / (float)totalObjects);
+            return (float)numberLoaded / totalObjects;
         }
 
         //Use these methods to retrieve content and make sure the id you pass is the same as the id you assigned the object!
