@@ -216,11 +216,11 @@ namespace Drizzle_Xbox_360
                                         break;
 
                                     case HandState.GrabReturn:
-                                        float fPTCG = 1.0f - ((sCursor[iHandID].getCurrentFrame() - sCursor[iHandID].getStartFrame()) / (float)sCursor[iHandID].getAnimationFrameCount());
+                                        float fPercentRemaining = 1.0f - ((sCursor[iHandID].getCurrentFrame() - sCursor[iHandID].getStartFrame()) / (float)sCursor[iHandID].getAnimationFrameCount());
 
                                         sCursor[iHandID].setCurrentAnimation("Grab");
                                         sCursor[iHandID].play();
-                                        sCursor[iHandID].setCurrentFrame(sCursor[iHandID].getStartFrame() + (int)(sCursor[iHandID].getAnimationFrameCount() * fPTCG));
+                                        sCursor[iHandID].setCurrentFrame(sCursor[iHandID].getStartFrame() + (int)(sCursor[iHandID].getAnimationFrameCount() * fPercentRemaining));
                                         break;
 
                                     case HandState.Idle:
@@ -237,11 +237,11 @@ namespace Drizzle_Xbox_360
                                 switch (previousHandState[iHandID])
                                 {
                                     case HandState.Grab:
-                                        float fPTCG = 1.0f - ((sCursor[iHandID].getCurrentFrame() - sCursor[iHandID].getStartFrame()) / (float)sCursor[iHandID].getAnimationFrameCount());
+                                        float fPercentRemaining = 1.0f - ((sCursor[iHandID].getCurrentFrame() - sCursor[iHandID].getStartFrame()) / (float)sCursor[iHandID].getAnimationFrameCount());
 
                                         sCursor[iHandID].setCurrentAnimation("GrabReturn");
                                         sCursor[iHandID].play();
-                                        sCursor[iHandID].setCurrentFrame(sCursor[iHandID].getStartFrame() + (int)(sCursor[iHandID].getAnimationFrameCount() * fPTCG));
+                                        sCursor[iHandID].setCurrentFrame(sCursor[iHandID].getStartFrame() + (int)(sCursor[iHandID].getAnimationFrameCount() * fPercentRemaining));
                                         break;
 
                                     case HandState.Grabbed:
