@@ -191,41 +191,8 @@ namespace Drizzle_Xbox_360
 					{
 						if(bucket.getPosition().X < -200.0f || bucket.getPosition().X > GameHelper.getScreenWidth() + 200.0f)
 						{
-							for(int i = 0; i < PlayerController.getPlayerCount(); ++i)
-							{
-								if(GameSettings.playerTypes[i] == PlayerType.Hand)
-								{
-									if(PlayerController.getPlayer(i).getGrabbedBucket() != -1 && PlayerController.getPlayer(i).getGrabbedBucket() != iHoldingBucket && PlayerController.getPlayer(i).getGrabbedBucket() > iHoldingBucket)
-                                    {
-                                        PlayerController.getPlayer(i).setGrabbedBucket(PlayerController.getPlayer(i).getGrabbedBucket() - 1);
-                                    }
-								}
-							}
-							for(int i = 0; i < MonsterController.getFlyingMonsterCount(); ++i)
-							{
-								if(MonsterController.getFlyingMonster(i).getGrabbedBucket() != -1 && MonsterController.getFlyingMonster(i).getGrabbedBucket() != iHoldingBucket && MonsterController.getFlyingMonster(i).getGrabbedBucket() > iHoldingBucket)
-								{
-                                    MonsterController.getFlyingMonster(i).setGrabbedBucket(MonsterController.getFlyingMonster(i).getGrabbedBucket() - 1);
-								}
-								if(MonsterController.getFlyingMonster(i).getTargetBucket() != -1 && MonsterController.getFlyingMonster(i).getTargetBucket() != iHoldingBucket && MonsterController.getFlyingMonster(i).getTargetBucket() > iHoldingBucket)
-								{
-									MonsterController.getFlyingMonster(i).setTargetBucket(MonsterController.getFlyingMonster(i).getTargetBucket() - 1);
-								}
-							}
-							if(RobotController.getFlying().getGrabbedBucket() > iHoldingBucket)
-							{
-								RobotController.getFlying().setGrabbedBucket(RobotController.getFlying().getGrabbedBucket() - 1);
-							}
-							if(RobotController.getFlying().getTargetBucket() > iHoldingBucket)
-							{
-								RobotController.getFlying().setTargetBucket(RobotController.getFlying().getTargetBucket() - 1);
-							}
-							else if(RobotController.getFlying().getTargetBucket() == iHoldingBucket)
-							{
-								RobotController.getFlying().setTargetBucket(-1);
-							}
-
-							BucketController.remove(iHoldingBucket);
+							// safeRemove moves on the bucket indices that the hands, the flying robot and the monsters hold
+							BucketController.safeRemove(iHoldingBucket);
 							bActive = false;
 						}
 					}
