@@ -163,8 +163,8 @@ namespace SynoRel
                 {
                     vertices[x + (y * WIDTH)].Position = new Vector3(x * iGridSpacing, heightData[x, y], y * iGridSpacing);
                     vertices[x + (y * WIDTH)].Normal = new Vector3(0, 1, 0);
-                    vertices[x + (y * WIDTH)].TextureCoordinate.X = (float)x / 30.0f;
-                    vertices[x + (y * WIDTH)].TextureCoordinate.Y = (float)y / 30.0f;
+                    vertices[x + (y * WIDTH)].TextureCoordinate.X = x / 30.0f;
+                    vertices[x + (y * WIDTH)].TextureCoordinate.Y = y / 30.0f;
                     vertices[x + (y * WIDTH)].TexWeights.X = MathHelper.Clamp(1.0f - Math.Abs(heightData[x, y]) / 24.0f, 0, 1);
                     vertices[x + (y * WIDTH)].TexWeights.Y = MathHelper.Clamp(1.0f - Math.Abs(heightData[x, y] - MaximumHeight * 0.4f) / 10.0f, 0, 1);
                     vertices[x + (y * WIDTH)].TexWeights.Z = MathHelper.Clamp(1.0f - Math.Abs(heightData[x, y] - MaximumHeight * 0.6f) / 18.0f, 0, 1);

@@ -94,7 +94,7 @@ namespace SynoRel
 
         public Matrix getProjection()
         {
-            return Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(fFov), (float)iScreenWidth / (float)iScreenHeight, fNear, fFar);
+            return Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(fFov), (float)iScreenWidth / iScreenHeight, fNear, fFar);
         }
 
         public void update()
