@@ -85,8 +85,7 @@ namespace SynoRel
         /// <returns>The world of the quad.</returns>
         public Matrix getWorld()
         {
-            Matrix world = Matrix.CreateScale(vScale) * Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(vRotation.Y), MathHelper.ToRadians(vRotation.X), MathHelper.ToRadians(vRotation.Z)) * Matrix.CreateTranslation(vPosition);
-            return world;
+            return Matrix.CreateScale(vScale) * Matrix.CreateFromYawPitchRoll(MathHelper.ToRadians(vRotation.Y), MathHelper.ToRadians(vRotation.X), MathHelper.ToRadians(vRotation.Z)) * Matrix.CreateTranslation(vPosition);
         }
         #endregion
 

@@ -247,9 +247,7 @@ namespace SynoRel
 
         public Matrix getWorld()
         {
-            Matrix matWorld = Matrix.CreateScale(vScale) * Matrix.CreateFromYawPitchRoll(vRotation.Y, vRotation.X, vRotation.Z) * Matrix.CreateTranslation(vPosition);
-            
-            return matWorld;
+            return Matrix.CreateScale(vScale) * Matrix.CreateFromYawPitchRoll(vRotation.Y, vRotation.X, vRotation.Z) * Matrix.CreateTranslation(vPosition);
         }
 
         public void render(BasicEffect effect)

@@ -267,9 +267,7 @@ namespace SynoRel
             Rectangle rTitleSafeArea;
             float percentBorder;
 
-            Viewport viewport = graphics.Viewport;
-
-            rTitleSafeArea = new Rectangle(viewport.X, graphics.Viewport.Y,
+            rTitleSafeArea = new Rectangle(graphics.Viewport.X, graphics.Viewport.Y,
                                            graphics.Viewport.Width, graphics.Viewport.Height);
 
             percentBorder = ((1.0f - percent) / 2.0f);
