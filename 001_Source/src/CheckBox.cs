@@ -149,15 +149,15 @@ namespace SynoRel
         /// <returns>True if the position hit the CheckBox and toggled it, otherwise false</returns>
         public bool checkCollisions(int x, int y)
         {
-            bool b = false;
+            bool bToggled = false;
             Rectangle rMouse = new Rectangle(x, y, 1, 1);
             Rectangle rCheckbox = new Rectangle((int)vPosition.X, (int)vPosition.Y, sUnchecked.getWidth(), sUnchecked.getHeight());
             if (rCheckbox.Contains(rMouse) && bVisible && !bDisabled)
             {
-                b = true;
+                bToggled = true;
                 bChecked = !bChecked;
             }
-            return b;
+            return bToggled;
         }
         #endregion
 

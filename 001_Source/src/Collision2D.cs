@@ -361,15 +361,15 @@ namespace SynoRel
                 return false;
             }
 
-            Vector2 vTEMP = point - destination.getPosition() + destination.getPivot();
+            Vector2 vPixel = point - destination.getPosition() + destination.getPivot();
 
             //This is same as dividing point by destination.getScale()
-            vTEMP /= destination.getScale();
+            vPixel /= destination.getScale();
 
             //This give you the index of a 2D array in a 1D format. 
             //Much better then making a 2d array and saves using the loops to 
             //find the index in a 2D array  
-            int index = (int)vTEMP.X + (int)vTEMP.Y * destination.getSource().Width;
+            int index = (int)vPixel.X + (int)vPixel.Y * destination.getSource().Width;
 
             if (destination.colourData[index].A > 0)
             {
@@ -385,10 +385,10 @@ namespace SynoRel
                 return false;
             }
 
-            Vector2 vTEMP = point - destination.getPosition() + destination.getPivot();
-            vTEMP /= destination.getScale();
+            Vector2 vPixel = point - destination.getPosition() + destination.getPivot();
+            vPixel /= destination.getScale();
 
-            int index = (int)vTEMP.X + destination.getFrameColumn() * destination.getWidth() + ((int)vTEMP.Y + destination.getFrameRow() * destination.getHeight()) * destination.getSource().Width;
+            int index = (int)vPixel.X + destination.getFrameColumn() * destination.getWidth() + ((int)vPixel.Y + destination.getFrameRow() * destination.getHeight()) * destination.getSource().Width;
 
             if (destination.colourData[index].A > 0)
             {
@@ -405,11 +405,11 @@ namespace SynoRel
                 return false;
             }
 
-            Vector2 vTEMP = point - destination.getPosition() + destination.getPivot();
+            Vector2 vPixel = point - destination.getPosition() + destination.getPivot();
 
-            vTEMP /= destination.getScale();
+            vPixel /= destination.getScale();
 
-            int index = (int)vTEMP.X + (int)vTEMP.Y * destination.getSource().Width;
+            int index = (int)vPixel.X + (int)vPixel.Y * destination.getSource().Width;
 
             if (destination.colourData[index].A > alpha)
             {

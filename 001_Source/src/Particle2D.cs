@@ -45,19 +45,19 @@ namespace SynoRel
             //Get emit point if emitting from circle
             if (settings.EmitRadius != Vector3.Zero)
             {
-                float x = Rand.NextFloat(MathHelper.TwoPi), y;
+                float fAngle = Rand.NextFloat(MathHelper.TwoPi), fAngle2;
                 if (!settings.EmitFill) //Edge emit
                 {
-                    mvPosition = new Vector3(mvPosition.X + ((float)Math.Sin(x) * settings.EmitRadius.X),
-                                             mvPosition.Y + ((float)Math.Cos(x) * settings.EmitRadius.Y),
+                    mvPosition = new Vector3(mvPosition.X + ((float)Math.Sin(fAngle) * settings.EmitRadius.X),
+                                             mvPosition.Y + ((float)Math.Cos(fAngle) * settings.EmitRadius.Y),
                                              mvPosition.Z + (settings.EmitRadius.Z));
                 }
                 else //Fill emit
                 {
-                    y = Rand.NextFloat(MathHelper.TwoPi);
-                    mvPosition = new Vector3(mvPosition.X + ((float)(Math.Sin(x) * settings.EmitRadius.X * Math.Sin(y))),
-                                             mvPosition.Y + ((float)(Math.Cos(x) * settings.EmitRadius.Y * Math.Sin(y))),
-                                             mvPosition.Z + (float)(settings.EmitRadius.Z * Math.Cos(y)));
+                    fAngle2 = Rand.NextFloat(MathHelper.TwoPi);
+                    mvPosition = new Vector3(mvPosition.X + ((float)(Math.Sin(fAngle) * settings.EmitRadius.X * Math.Sin(fAngle2))),
+                                             mvPosition.Y + ((float)(Math.Cos(fAngle) * settings.EmitRadius.Y * Math.Sin(fAngle2))),
+                                             mvPosition.Z + (float)(settings.EmitRadius.Z * Math.Cos(fAngle2)));
                 }
             }
 
