@@ -155,7 +155,7 @@ namespace Drizzle_Xbox_360
             //We don't want just the whole image, we want it to appear as if it is "shoveled in" the bucket.
             //This means we only draw the top x% of the texture dependent upon capacity.
 
-            float fQuantity = (float)iCurrentLoad / (float)iCapacity;
+            float fQuantity = (float)iCurrentLoad / iCapacity;
             int iHeight = (int)(sWaterLevel.getSource().Height * fQuantity); //amount to display in pixels
             int iYOffSet = sWaterLevel.getSource().Height - iHeight; //increases as our water level lowers - we need this to be the base as we work downwards
 
@@ -174,7 +174,7 @@ namespace Drizzle_Xbox_360
             
             //our hp
 
-            fQuantity = (float)iHealth / (float)iMaxHealth;
+            fQuantity = (float)iHealth / iMaxHealth;
             iHeight = (int)(sHealthBar.getSource().Height * fQuantity); //amount to display in pixels
             iYOffSet = sHealthBar.getSource().Height - iHeight; //increases as our health lowers - we need this to be the base as we work
 

@@ -66,7 +66,7 @@ namespace Drizzle_Xbox_360
             if (treecount > iA)
                 treecount = iA;
 
-            return (float)treecount / (float)iA;
+            return (float)treecount / iA;
         }
 
         public float getEcoPercent()

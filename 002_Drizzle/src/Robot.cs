@@ -1126,8 +1126,8 @@ namespace Drizzle_Xbox_360
             }
 
             sRobot.update(time);
-            sHud.setHealthPercent((float)iCurrentHealth / (float)iMaxHealth);
-            sHud.setWaterPercent((float)iCurrentWater / (float)iCapacity);
+            sHud.setHealthPercent((float)iCurrentHealth / iMaxHealth);
+            sHud.setWaterPercent((float)iCurrentWater / iCapacity);
             sHud.setPosition(sRobot.getPosition() + new Vector2(0, -(sRobot.getHeight() + 10)));
 
             sPlayerName.setPosition(sRobot.getPosition() + new Vector2(0, -(sRobot.getHeight())));

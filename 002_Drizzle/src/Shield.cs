@@ -83,7 +83,7 @@ namespace Drizzle_Xbox_360
             GameHelper.getDevice().Textures[1] = tDisplacement;
 
             Vector4 colour = Color.White.ToVector4();
-            colour.W = (float)iCurrentHealth / (float)iMaxHealth;
+            colour.W = (float)iCurrentHealth / iMaxHealth;
 
             DrizzleGame.spriteBatch.Draw(tBackground,
                 new Rectangle((int)(vPosition.X - tBackground.Width / 2),
