@@ -35,7 +35,7 @@ namespace Drizzle_Xbox_360
 
         private static HandState[] handState = new HandState[2];
         private static HandState[] previousHandState = new HandState[2];
-        private static float[] fIdleAction = new float[2];
+        private static float[] fIdleTime = new float[2];
 
         /// <summary>
         /// Initialise the hands
@@ -282,11 +282,11 @@ namespace Drizzle_Xbox_360
                             break;
 
                         case HandState.Idle:
-                            fIdleAction[iHandID] += time;
+                            fIdleTime[iHandID] += time;
 
-                            if (fIdleAction[iHandID] > 5.0f)
+                            if (fIdleTime[iHandID] > 5.0f)
                             {
-                                fIdleAction[iHandID] -= 5.0f;
+                                fIdleTime[iHandID] -= 5.0f;
 
                                 handState[iHandID] = HandState.IdleAction;
                             }

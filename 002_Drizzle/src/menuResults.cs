@@ -40,7 +40,7 @@ namespace Drizzle_Xbox_360
         private bool bShowHighScores = false;
 
         private FireworkParticleSystem[] fireworks = new FireworkParticleSystem[12];
-        private float fireworkEmitDelay = 0f;
+        private float fireworkEmitTimer = 0f;
 
         public void initialise(string grade, int[] eco, int deductions)
         {
@@ -328,10 +328,10 @@ namespace Drizzle_Xbox_360
                     fireworks[i].Update(time);
                 }
 
-                fireworkEmitDelay += (float)time.ElapsedGameTime.TotalSeconds;
-                while (fireworkEmitDelay > 0.2f)
+                fireworkEmitTimer += (float)time.ElapsedGameTime.TotalSeconds;
+                while (fireworkEmitTimer > 0.2f)
                 {
-                    fireworkEmitDelay -= 0.1f;
+                    fireworkEmitTimer -= 0.1f;
                     Vector2 fireworkPosition = Rand.NextVector2(new Vector2(GameHelper.MarginLeft, GameHelper.MarginTop), new Vector2(GameHelper.MarginRight, GameHelper.MarginBottom));
                     fireworks[Rand.Next(0, fireworks.Length)].AddParticles(fireworkPosition);
                     fireworks[Rand.Next(0, fireworks.Length)].AddParticles(fireworkPosition);
