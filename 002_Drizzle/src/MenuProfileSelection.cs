@@ -130,7 +130,7 @@ namespace Drizzle_Xbox_360
         {
             bCoopMode = !GameMenu.bSinglePlayer;
 
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < playerList.Length; i++)
             {
                 playerStates[i] = PlayerSelectionState.Join;
                 playerList[i] = null;
@@ -545,7 +545,7 @@ namespace Drizzle_Xbox_360
                                         else
                                         {
                                             bool otherPlayerChoosing = false;
-                                            for (int j = 0; j < 4; j++)
+                                            for (int j = 0; j < playerList.Length; j++)
                                             {
                                                 if (playerList[j] != null && (int)playerList[j].playerGamer.PlayerIndex != i)
                                                 {
