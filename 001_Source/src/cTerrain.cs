@@ -143,9 +143,7 @@ namespace SynoRel
 
         public Texture2D[] getMultiTextures() 
         {
-           Texture2D[] tTextures = { tLowTexture, tMidLowTexture, tMidHighTexture, tHighTexture };
-
-            return tTextures;
+            return new Texture2D[] { tLowTexture, tMidLowTexture, tMidHighTexture, tHighTexture };
         }
 
         public Texture2D getTexture()
